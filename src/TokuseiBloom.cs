@@ -1,0 +1,27 @@
+using UnityEngine;
+
+//スキル「包まれし者」
+public class TokuseiBloom : Tokusei{
+
+	public override void EnableTokusei (int index){
+		int tokuseiLevel = GameControl.memberSoukoControl.soukoList.Find (x => x.soukoIndex == index).tokuseiLevel;
+		if (tokuseiLevel > 0) {
+			// This is a counter of active holders. Enable adds only at level above 0.
+			GameControl.tokuseiControl.effectBloom++;
+			GameControl.tokuseiControl.ReloadEffect ();
+		}			
+	}
+
+	public override void DisableTokusei (int index){
+		int tokuseiLevel = GameControl.memberSoukoControl.soukoList.Find (x => x.soukoIndex == index).tokuseiLevel;
+		// This subtracts whatever the level is, so each call must pair with an Enable that
+		// counted.
+		GameControl.tokuseiControl.effectBloom--;
+		GameControl.tokuseiControl.ReloadEffect ();
+	}
+
+	//Tooltip description
+	public override string GetTokuseiDescription (int index){
+		return "ぼんやり光ります";
+	}
+}

@@ -1,0 +1,91 @@
+// Stand-in for UnityEngine.UI and UnityEngine.EventSystems / UnityEngine.Events: the UI
+// components hold what the scripts set; pointer and drag events come from StandIn.Engine.
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+
+    public class EventSystem : MonoBehaviour { }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject;
+    }
+
+    public class PointerEventData
+    {
+        public PointerEventData(EventSystem eventSystem) { }
+        public Vector2 position;
+        public GameObject pointerDrag;
+        public RaycastResult pointerPressRaycast;
+        public RaycastResult pointerCurrentRaycast;
+    }
+
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Start() { }
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public class UnityEvent<T0>
+    {
+        readonly List<System.Action<T0>> listeners = new List<System.Action<T0>>();
+        public void AddListener(System.Action<T0> call) { listeners.Add(call); }
+        public void RemoveListener(System.Action<T0> call) { listeners.Remove(call); }
+        public void Invoke(T0 arg) { foreach (var l in listeners.ToArray()) l(arg); }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.EventSystems;
+
+    public abstract class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = string.Empty;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        public float fillAmount = 1f;
+    }
+
+    public class Slider : UIBehaviour
+    {
+        float current;
+        /// <summary>Kept within 0..1, the slider's range.</summary>
+        public float value { get { return current; } set { current = Mathf.Clamp(value, 0f, 1f); } }
+    }
+
+    public struct ColorBlock
+    {
+        public Color normalColor, highlightedColor, pressedColor, disabledColor;
+    }
+
+    public class Button : UIBehaviour
+    {
+        public ColorBlock colors = new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, disabledColor = Color.white };
+    }
+
+    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    {
+        public virtual void OnBeginDrag(PointerEventData eventData) { }
+        public virtual void OnDrag(PointerEventData eventData) { }
+        public virtual void OnEndDrag(PointerEventData eventData) { }
+    }
+}

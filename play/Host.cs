@@ -181,7 +181,7 @@ public class Host
         {
             if (!go.activeInHierarchy) continue;
             var text = go.GetComponents<Component>().OfType<Text>().FirstOrDefault();
-            if (text != null && text.enabled) output(go.name + ": " + text.text.Replace("\r", "").Replace("\n", "\\n"));
+            if (text != null && text.enabled && text.text.Length > 0) output(go.name + ": " + text.text.Replace("\r", "").Replace("\n", "\\n"));
         }
     }
 

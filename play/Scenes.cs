@@ -1,8 +1,202 @@
 // The host's scene builders and placeholder assets: what Unity's scene and prefab files would
-// hold. Placeholder content only; no game rule lives here.
-static class Scenes
+// hold. Objects are named after their main component; engine references left null become blank
+// placeholders (stand-in engine). Placeholder content only, made by short loops; no game rule.
+using System;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public static class Scenes
 {
+    public const int FirstCharacter = 1;
+
     public static void Register()
     {
+        Engine.RegisterScene("Title", Title);
+        Engine.RegisterScene("Main", MainScene);
+        Engine.RegisterScene("Gatya", Gatya);
+        Engine.RegisterScene("Get", () => Add<GetAnimationControl>());
+        Engine.RegisterScene("Gousei", () => Add<GouseiAnimation>());
+        Engine.LeaveEmpty("StageControl.usingStageObject");
+        Prefabs.Register();
+    }
+
+    static T Add<T>(string name = null, bool active = true, Transform parent = null) where T : Component
+    {
+        var go = new GameObject(name ?? typeof(T).Name);
+        go.SetActive(active);
+        if (parent != null) go.transform.SetParent(parent, false);
+        return go.AddComponent<T>();
+    }
+
+    static GameObject Node(string name, bool active = true, Transform parent = null)
+    {
+        var go = new GameObject(name);
+        go.SetActive(active);
+        if (parent != null) go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static T[] Many<T>(string name, int n, bool active = true) where T : Component
+    {
+        return Enumerable.Range(0, n).Select(i => Add<T>(name + "[" + i + "]", active)).ToArray();
+    }
+
+    static void Title()
+    {
+        var title = Add<TitleSceneManager>();
+        title.ol = Add<ObbLoader>();
+        title.ol.nextSceneName = "Main";
+        title.adTop = Add<AdMobTop>();
+        title.restoreDialog = Add<DialogControl>("restoreDialog", false).gameObject;
+    }
+
+    static void MainScene()
+    {
+        Add<Camera>("Main Camera");
+        Add<SceneControl>();
+        Add<DamageControl>().outRange = 400f;
+        var stage = Add<StageControl>();
+        stage.stars = new GameObject[5];
+        Add<HPControl>();
+        Add<ExpControl>();
+        Add<DiamondControl>();
+        Add<TicketControl>();
+        Add<TokuseiControl>();
+        Add<SaveControl>();
+        Add<TimeControl>();
+        Add<PlayerLevelControl>();
+        Add<PrestageControl>();
+        Add<GooglePlayControl>();
+        Add<Purchaser>();
+        Add<SocialConnector.SocialConnect>();
+
+        var get = Add<MonsterGetControl>();
+        get.chanceValue = 0.05f;
+        get.rarityImage = new Sprite[6];
+
+        var sound = Add<SoundControl>();
+        sound.bgmStr = Enumerable.Range(1, Index.stageNum).Select(i => "stage_bgm_" + i).ToArray();
+
+        var skill = Add<SkillControl>();
+        skill.skillReuseTime = Enumerable.Range(0, 6).Select(i => { var r = Add<SkillReuseTime>("SkillReuseTime[" + i + "]"); r.index = i; return r; }).ToArray();
+        skill.skillTapTimes = Enumerable.Repeat(1d, 6).ToArray();
+        skill.skillDpsTimes = Enumerable.Repeat(1d, 6).ToArray();
+        skill.quizText = new Text[6];
+        skill.particles = new GameObject[6];
+        skill.flashes = new Image[6];
+        skill.sfa = Add<SkillFlashAnimation>();
+        skill.sfa.skillFlash = new GameObject[6];
+        skill.nothingObject = Add<SkillNothingAnimation>("nothingObject", false).gameObject;
+
+        var ad = Add<AdControl>();
+        ad.rouletteAnimation = Add<RouletteAnimation>(null, false);
+        ad.rouletteAnimation.numbers = new Sprite[6];
+
+        // メニュー：0 強化、1 倉庫、2 ガチャ・ショップ、3 合成、4 倉庫の共通エリア
+        var menu = Add<MenuControl>();
+        menu.partyArea = Node("partyArea");
+        menu.menuArea = new GameObject[5];
+        var lvUp = Add<LvUp>("LvUp", false);
+        menu.menuArea[0] = lvUp.gameObject;
+        menu.levelUpObject = lvUp;
+        lvUp.nameText = new Text[3]; lvUp.damageText = new Text[3]; lvUp.descriptionText = new Text[2];
+        lvUp.lvText = new Text[3]; lvUp.nextExpText = new Text[3]; lvUp.lvUpButtons = new GameObject[3];
+        menu.menuButtons = new Image[5];
+        menu.menuButtonEnable = new Sprite[5];
+        menu.menuButtonDisable = new Sprite[5];
+
+        var tutorial = Add<TutorialControl>();
+        tutorial.doneFlgs = new bool[12];
+        tutorial.menuButtons = new GameObject[5];
+
+        // パーティ6人（スキルボタンとドロップ先）、クイック3枠、倉庫1箱24枠
+        var msc = Add<MemberSoukoControl>();
+        msc.membersIndex = Enumerable.Repeat(-1, 6).ToArray();
+        msc.quickIndex = Enumerable.Repeat(-1, 3).ToArray();
+        var members = Enumerable.Range(0, 6).Select(i => Icon("PartyIcon[" + i + "]", i, menu.partyArea.transform, member: true)).ToArray();
+        Add<GameControl>().membersIcon = members;
+        msc.quickPanelObject = Node("quickPanelObject");
+        for (int i = 0; i < 3; i++) Icon("QuickIcon[" + i + "]", i, msc.quickPanelObject.transform, quick: true);
+        msc.soukoPanelObject = Node("soukoPanelObject");
+        for (int i = 0; i < Index.monsterPerBox; i++) Icon("SoukoIcon[" + i + "]", i, msc.soukoPanelObject.transform);
+        msc.soukoText = new Text[8];
+        msc.sortButtons = new Button[7];
+
+        var gousei = Add<GouseiControl>();
+        gousei.index1Image = Add<Image>("index1Image");
+        gousei.index2Image = Add<Image>("index2Image");
+        gousei.index1Image.gameObject.AddComponent<DropObject>();
+        gousei.index2Image.gameObject.AddComponent<DropObject>();
+        gousei.checkDialog = Add<DialogControl>("checkDialog", false).gameObject;
+        gousei.gouseiIcon = new Image[3]; gousei.lvText = new Text[3]; gousei.tsText = new Text[3];
+
+        // 実績19行：受け取りボタンはパネルのスクロールビューの中
+        var jisseki = Add<JissekiControl>();
+        jisseki.jissekiPanel = Node("jissekiPanel", false);
+        var jissekiScroll = Add<ScrollRectEx>("JissekiScroll", true, jisseki.jissekiPanel.transform);
+        jisseki.buttons = Enumerable.Range(0, 19).Select(i =>
+        {
+            var b = Add<ScrollRectButton>("JissekiButton[" + i + "]", false, jissekiScroll.transform);
+            b.index = i;
+            return b.gameObject;
+        }).ToArray();
+        jisseki.indexText = Enumerable.Range(0, 19).Select(i => Add<Text>("indexText[" + i + "]", true, jissekiScroll.transform)).ToArray();
+        jisseki.dataText = Enumerable.Range(0, 19).Select(i => Add<Text>("dataText[" + i + "]", true, jissekiScroll.transform)).ToArray();
+
+        // 図鑑：パネルの中に各モンスターの枠（押されるのはアイコンの子の画像）、詳細は共通
+        var zukan = Add<ZukanControl>();
+        zukan.zukanPanel = Node("zukanPanel", false);
+        var zukanScroll = Add<ScrollRectEx>("ZukanScroll", true, zukan.zukanPanel.transform);
+        var zukanDetail = Node("zukanDetail", false);
+        var detailImage = Add<Image>("detailImage", true, zukanDetail.transform);
+        var detailTexts = Enumerable.Range(0, 4).Select(i => Add<Text>(new[] { "detailNameText", "detailRarityText", "detailSkillText", "detailTokuseiText" }[i], true, zukanDetail.transform)).ToArray();
+        for (int no = 1; no <= 252; no++)
+        {
+            var item = Add<ZukanItemIcon>("ZukanItem[" + no + "]", true, zukanScroll.transform);
+            item.characterNo = no;
+            item.iconImage = Add<Image>("ZukanImage[" + no + "]", true, item.transform);
+            item.nameText = Add<Text>("ZukanName[" + no + "]", true, item.transform);
+            item.detailPanel = zukanDetail;
+            item.detailImage = detailImage;
+            item.detailNameText = detailTexts[0];
+            item.detailRarityText = detailTexts[1];
+            item.detailSkillText = detailTexts[2];
+            item.detailTokuseiText = detailTexts[3];
+        }
+
+        var detail = Add<DetailDialogControl>();
+        detail.detailPanel = Add<DialogControl>("detailPanel", false).gameObject;
+    }
+
+    static GameObject Icon(string name, int i, Transform parent, bool member = false, bool quick = false)
+    {
+        var icon = Add<SoukoIconControl>(name, true, parent);
+        icon.iconIndex = i;
+        icon.memberFlg = member;
+        icon.partyFlg = member;
+        icon.quickFlg = quick;
+        icon.index = -1;
+        icon.gameObject.AddComponent<DragObject>();
+        icon.gameObject.AddComponent<DropObject>();
+        return icon.gameObject;
+    }
+
+    static void Gatya()
+    {
+        Add<GatyaControl>();
+        var open = Add<GatyaOpenAnimation>();
+        open.clips = new AudioClip[4];
+        open.KiraParent = Node("KiraParent");
+        open.KiraPrefab = Engine.CreateAsset(() =>
+        {
+            var kira = new GameObject("Kira");
+            kira.AddComponent<Kirakira>();
+            new GameObject("KirakiraImage").transform.SetParent(kira.transform, false);
+            return kira;
+        });
     }
 }

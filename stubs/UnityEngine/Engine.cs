@@ -62,7 +62,7 @@ namespace StandIn
         {
             foreach (var go in objects.ToArray()) MarkDestroyed(go);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); pendingLoads.Clear();
-            scenes.Clear(); resourceFactories.Clear(); resources.Clear(); loadedScenes.Clear();
+            scenes.Clear(); resourceFactories.Clear(); Placeholders.empty.Clear(); resources.Clear(); loadedScenes.Clear();
             deferDepth = assetDepth = 0; buildingScene = null; built = null;
             FrameCount = 0; ActiveScene = null;
             Logs.Clear(); Errors.Clear();
@@ -76,6 +76,9 @@ namespace StandIn
         /// <summary>An asset for Resources.Load, made on first load. GameObjects made by the
         /// factory are prefabs: outside every scene until instantiated.</summary>
         public static void RegisterResource(string path, Func<Object> factory) { resourceFactories[path] = factory; resources.Remove(path); }
+
+        /// <summary>A field that the scene data leaves empty (None), so it gets no placeholder.</summary>
+        public static void LeaveEmpty(string typeAndField) { Placeholders.empty.Add(typeAndField); }
 
         /// <summary>Builds a prefab now, outside every scene.</summary>
         public static T CreateAsset<T>(Func<T> factory) where T : Object

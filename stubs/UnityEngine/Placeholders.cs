@@ -11,6 +11,7 @@ namespace StandIn
     static class Placeholders
     {
         static readonly Assembly engine = typeof(Object).Assembly;
+        internal static readonly System.Collections.Generic.HashSet<string> empty = new System.Collections.Generic.HashSet<string>();
 
         internal static void Fill(GameObject[] objects)
         {
@@ -26,6 +27,7 @@ namespace StandIn
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+                    if (empty.Contains(t.Name + "." + f.Name)) continue;
                     var ft = f.FieldType;
                     if (ft.IsArray && IsEngineObject(ft.GetElementType()))
                     {

@@ -68,6 +68,7 @@ public class Host
             }
         }
         catch (HostException e) { output(e.Message); }
+        catch (Exception e) when (!(e is OutOfMemoryException)) { output(words[0] + ": " + e.Message); }
         if (Engine.QuitRequested) { output("(the game has quit)"); return false; }
         return true;
     }
@@ -141,7 +142,7 @@ public class Host
             {
                 bool found = false;
                 if (current is Component comp)
-                    foreach (var c in comp.gameObject.GetComponents<Component>())
+                    foreach (object c in new object[] { comp.gameObject }.Concat(comp.gameObject.GetComponents<Component>()))
                         if (TryMember(c, c.GetType(), parts[i], out next)) { found = true; break; }
                 if (!found) throw new HostException("no member " + parts[i] + " on " + parts[i - 1]);
             }
@@ -160,14 +161,14 @@ public class Host
         if (f != null) { value = f.GetValue(f.IsStatic ? null : target); return true; }
         var p = type.GetProperty(name, flags);
         if (p != null && p.GetIndexParameters().Length == 0) { value = p.GetValue(p.GetMethod.IsStatic ? null : target); return true; }
-        var m = type.GetMethod(name, flags, null, Type.EmptyTypes, null);
+        var m = type.GetMethods(flags).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == 0 && !x.IsGenericMethodDefinition);
         if (m != null) { value = m.Invoke(m.IsStatic ? null : target, null); return true; }
         return false;
     }
 
     static string Show(object value)
     {
-        if (value is Object o) return o == null ? "null" : o.name + " (" + o.GetType().Name + ")";
+        if (value is Object o) return o == null ? "null" : o.ToString();
         if (value == null) return "null";
         if (value is string s) return s;
         if (value is IEnumerable list) return "[" + string.Join(", ", list.Cast<object>().Select(Show)) + "]";

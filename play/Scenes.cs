@@ -80,6 +80,9 @@ public static class Scenes
 
         var sound = Add<SoundControl>();
         sound.bgmStr = Enumerable.Range(1, Index.stageNum).Select(i => "stage_bgm_" + i).ToArray();
+        sound.bgmSlider = Add<Slider>("bgmSlider");
+        sound.seSlider = Add<Slider>("seSlider");
+        sound.bgmSlider.value = sound.seSlider.value = 1f;
 
         var skill = Add<SkillControl>();
         skill.skillReuseTime = Enumerable.Range(0, 6).Select(i => { var r = Add<SkillReuseTime>("SkillReuseTime[" + i + "]"); r.index = i; return r; }).ToArray();

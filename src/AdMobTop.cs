@@ -1,4 +1,5 @@
 using UnityEngine;
+using GoogleMobileAds.Api;
 
 /// <summary>
 /// The title screen's interstitial ad (AdMob). TitleSceneManager shows it when the game starts,
@@ -6,8 +7,21 @@ using UnityEngine;
 /// </summary>
 public class AdMobTop : MonoBehaviour {
 
+	// インタースティシャル広告のユニットID
+	public string interUnitId = "ca-app-pub-interstitial-top";
+
+	private InterstitialAd interstitial;
+
+	void Start () {
+		// 起動時に読み込んでおく
+		interstitial = new InterstitialAd (interUnitId);
+		interstitial.LoadAd (new AdRequest.Builder ().Build ());
+	}
+
 	// インタースティシャル広告を表示
 	public void showInter () {
-		// 広告SDK: 読み込み済みのインタースティシャルを表示する（InterstitialAd.Show()）
+		if (interstitial != null && interstitial.IsLoaded ()) {
+			interstitial.Show ();
+		}
 	}
 }

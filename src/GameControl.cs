@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -41,7 +40,7 @@ public class GameControl : MonoBehaviour {
     // タイトルの「引き継ぎ」から来たときはクラウドのデータで復元する
     public static bool restoreData;
 
-    // パーティのアイコン（インスペクターで設定。空ならパーティエリアの中から探す）
+    // パーティのアイコン（インスペクターで設定）
     public GameObject[] membersIcon;
     // 新規ゲームの最初のモンスターのキャラクター番号
     public int firstCharacterNo = 1;
@@ -76,11 +75,7 @@ public class GameControl : MonoBehaviour {
         Camera cam = Camera.main;
         mainCam = cam != null ? cam.gameObject : GameObject.Find("Main Camera");
 
-        if (membersIcon != null && membersIcon.Length > 0) {
-            membersIconObject = membersIcon;
-        } else {
-            membersIconObject = FindMemberIcons();
-        }
+        membersIconObject = membersIcon;
     }
 
     /// <summary>
@@ -89,7 +84,6 @@ public class GameControl : MonoBehaviour {
     /// soukoIndex 0, in party slot 0, and the tutorial opens.
     /// </summary>
     void Start() {
-        ClearSlots();
         if (restoreData) {
             googlePlayControl.RestoreData();
         } else if (!saveControl.Load()) {
@@ -107,58 +101,5 @@ public class GameControl : MonoBehaviour {
         memberSoukoControl.soukoMaxNo = 0;
         SoukoLevelManagement slm = new SoukoLevelManagement(0, firstCharacterNo, 1, 0, 1, 0, false);
         memberSoukoControl.AddSoukoList(slm);
-    }
-
-    /// <summary>
-    /// Empties every party and quick slot (-1) before anything is added or loaded, so slots the
-    /// save does not fill never point at soukoIndex 0.
-    /// </summary>
-    private void ClearSlots() {
-        MemberSoukoControl msc = memberSoukoControl;
-        if (msc.membersIndex == null || msc.membersIndex.Length == 0) {
-            msc.membersIndex = new int[membersIconObject.Length > 0 ? membersIconObject.Length : 6];
-        }
-        if (msc.quickIndex == null || msc.quickIndex.Length == 0) {
-            msc.quickIndex = new int[3];
-        }
-        for (int i = 0; i < msc.membersIndex.Length; i++) {
-            msc.membersIndex[i] = -1;
-        }
-        for (int i = 0; i < msc.quickIndex.Length; i++) {
-            msc.quickIndex[i] = -1;
-        }
-        foreach (GameObject icon in membersIconObject) {
-            SoukoIconControl sic = icon.GetComponent<SoukoIconControl>();
-            if (sic != null) {
-                sic.index = -1;
-            }
-        }
-    }
-
-    /// <summary>
-    /// The member icons (SoukoIconControl with memberFlg) under the menu's party area, ordered by
-    /// iconIndex.
-    /// </summary>
-    private GameObject[] FindMemberIcons() {
-        List<SoukoIconControl> icons = new List<SoukoIconControl>();
-        if (menuControl != null && menuControl.partyArea != null) {
-            CollectMemberIcons(menuControl.partyArea.transform, icons);
-        }
-        icons.Sort((a, b) => a.iconIndex - b.iconIndex);
-        GameObject[] result = new GameObject[icons.Count];
-        for (int i = 0; i < icons.Count; i++) {
-            result[i] = icons[i].gameObject;
-        }
-        return result;
-    }
-
-    private void CollectMemberIcons(Transform parent, List<SoukoIconControl> icons) {
-        foreach (Transform child in parent) {
-            SoukoIconControl sic = child.gameObject.GetComponent<SoukoIconControl>();
-            if (sic != null && sic.memberFlg) {
-                icons.Add(sic);
-            }
-            CollectMemberIcons(child, icons);
-        }
     }
 }

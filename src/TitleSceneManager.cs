@@ -27,8 +27,9 @@ public class TitleSceneManager : MonoBehaviour {
 			List<int> e = ES2.LoadList<int> ("etcData");
 			// Count > 5 covers indices 4 and 5. Reading e[10] needs at least 11 entries.
 			if (e.Count > 5) {
-				SetMixer ("BGM", (float)e [4]);
-				SetMixer ("SE", (float)e [5]);
+				// Volumes are saved as percentages (SaveEtcData), so they are scaled back to 0..1.
+				SetMixer ("BGM", (float)e [4] / 100f);
+				SetMixer ("SE", (float)e [5] / 100f);
 				if (e[10] == 1) {
 					payHistory = true;
 				}

@@ -25,5 +25,11 @@ namespace UnityEngine.Audio
         readonly Dictionary<string, float> values = new Dictionary<string, float>();
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
         public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
+        public override string ToString()
+        {
+            var parts = new List<string>();
+            foreach (var pair in values) parts.Add(pair.Key + " = " + pair.Value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + " dB");
+            return base.ToString() + " {" + string.Join(", ", parts) + "}";
+        }
     }
 }

@@ -1,0 +1,76 @@
+// Jobs 5 (level up), 16 (menus) and the volume part of 17 (sound), played through the host.
+using System.Linq;
+using StandIn;
+using Xunit;
+
+public class LevelUpTests : Game
+{
+    static SoukoLevelManagement First { get { return GameControl.memberSoukoControl.soukoList.Single(s => s.soukoIndex == 0); } }
+
+    [Theory]
+    [InlineData(1000, true)]
+    [InlineData(50, false)]   // the first level costs 1.075 × 50 = 53.75
+    public void BaseLevelUpSpendsExperienceAndRaisesTapDamage(double exp, bool raised)
+    {
+        Boot();
+        Run("call MenuControl.PressMenuButton 0", "wait 1");
+        GameControl.expControl.SetExp(exp);
+        double tap = GameControl.damageControl.GetTapDamage();
+        Run("call LvUp.LevelUp 0");
+        Assert.Equal(raised ? 2 : 1, First.baseLevel);
+        Assert.Equal(raised ? exp - Index.baseLvExp * Index.multiLvExp : exp, GameControl.expControl.GetExp(), 4);
+        Assert.Equal(raised ? tap * Index.tapDamageRate : tap, GameControl.damageControl.GetTapDamage(), 6);
+        Assert.Equal(raised ? "Lv : 2" : "Lv : 1", GameControl.menuControl.levelUpObject.lvText[0].text);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Theory]
+    [InlineData(5, 3)]   // trait level 1 → 2 costs (1 + 1)^1 × 1 = 2 tickets
+    [InlineData(1, 1)]
+    public void TraitLevelUpSpendsTickets(int tickets, int left)
+    {
+        Boot();
+        Run("call MenuControl.PressMenuButton 0", "wait 1");
+        GameControl.ticketControl.SetTicket(tickets);
+        Run("call LvUp.LevelUp 2");
+        Assert.Equal(left, GameControl.ticketControl.GetTicket());
+        Assert.Equal(tickets == left ? 1 : 2, First.tokuseiLevel);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void MenuButton0SlidesThePanelOpenWithTicketsAndClosesIt()
+    {
+        Boot();
+        var menu = GameControl.menuControl;
+        GameControl.ticketControl.SetTicket(7);
+        Run("wait 4");
+        Assert.False(GameControl.ticketControl.ticketAnim.GetBool("Appear"));
+
+        Run("call MenuControl.PressMenuButton 0", "wait 1");
+        Assert.True(menu.menuOpen);
+        Assert.True(menu.menuArea[0].activeSelf);
+        Assert.Equal(Index.moveYto, menu.partyArea.GetComponent<UnityEngine.RectTransform>().anchoredPosition.y);
+        Assert.True(GameControl.ticketControl.ticketAnim.GetBool("Appear"));
+        Assert.Contains("ticketNum: 7", Screen());
+
+        Run("call MenuControl.PressMenuButton 0", "wait 1");
+        Assert.False(menu.menuOpen);
+        Assert.False(menu.menuArea[0].activeSelf);
+        Run("wait 3.5");
+        Assert.False(GameControl.ticketControl.ticketAnim.GetBool("Appear"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void TheBgmSliderSetsTheMixerInDecibels()
+    {
+        Boot();
+        Run("call SoundControl.SetBGMVolume 0.5");
+        Assert.True(GameControl.soundControl.mixer.GetFloat("BGM", out float db));
+        Assert.Equal(-6.0206f, db, 3);
+        Run("call SoundControl.SetBGMVolume 0");
+        GameControl.soundControl.mixer.GetFloat("BGM", out db);
+        Assert.Equal(-80f, db, 3);
+    }
+}

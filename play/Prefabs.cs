@@ -72,6 +72,7 @@ public static class Prefabs
         enemy.stageName = "ステージ" + stage;
         enemy.enemys = Enumerable.Range(0, 6).Select(i => (GameObject)Resources.Load("Character/" + (((stage - 1) * 6 + i) % 252 + 1)))
             .Concat(new[] { (GameObject)Resources.Load("Character/" + -stage) }).ToArray();
+        enemy.instantiateEnemys = new GameObject[7];
         var background = new GameObject("BackGround");
         background.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "stage_bg_" + stage };
         background.transform.SetParent(go.transform, false);

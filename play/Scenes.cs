@@ -21,6 +21,7 @@ public static class Scenes
         Engine.RegisterScene("Get", () => Add<GetAnimationControl>());
         Engine.RegisterScene("Gousei", () => Add<GouseiAnimation>());
         Engine.LeaveEmpty("StageControl.usingStageObject");
+        Engine.LeaveEmpty("EnemyControl.instantiateEnemys");
         Prefabs.Register();
     }
 

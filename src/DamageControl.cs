@@ -160,12 +160,8 @@ public class DamageControl : MonoBehaviour {
     /// label and goes away after damageTextTime.
     /// </summary>
     private void ShowDamageText(double damage, bool critical) {
-        if (damageTextPrefab == null) {
-            return;
-        }
         GameObject label = (GameObject)Instantiate(damageTextPrefab);
-        Transform parent = GameControl.menuControl != null && GameControl.menuControl.damageLabel != null ? GameControl.menuControl.damageLabel.transform : this.transform;
-        label.transform.SetParent(parent, false);
+        label.transform.SetParent(GameControl.menuControl.damageLabel.transform, false);
         label.GetComponent<RectTransform>().anchoredPosition = new Vector2(Random.Range(Index.d_x1, Index.d_x2), Random.Range(Index.d_y1, Index.d_y2));
         Text text = label.GetComponent<Text>();
         text.text = UnitConversion.ManSenConversion(damage) + (critical ? "!" : string.Empty);
@@ -181,15 +177,9 @@ public class DamageControl : MonoBehaviour {
     }
 
     public void SetTapDamage(int slot, double damage) {
-        if (slot >= tapDamage.Length) {
-            System.Array.Resize(ref tapDamage, slot + 1);
-        }
         tapDamage[slot] = damage;
     }
     public void SetDpsDamage(int slot, double damage) {
-        if (slot >= dpsDamage.Length) {
-            System.Array.Resize(ref dpsDamage, slot + 1);
-        }
         dpsDamage[slot] = damage;
     }
 
@@ -206,12 +196,12 @@ public class DamageControl : MonoBehaviour {
 
     // 枠 slot のメンバーのタップダメージ（空き枠は 0）
     public double GetTapDamage(int slot) {
-        if (slot < 0 || slot >= tapDamage.Length || !CheckSlot(slot)) {
+        if (!CheckSlot(slot)) {
             return 0;
         }
         SkillControl sc = GameControl.skillControl;
         TokuseiControl tc = GameControl.tokuseiControl;
-        return tapDamage[slot] * GetTimes(sc.skillTapTimes, slot) * sc.skillAllTapTimes * tc.tapDamageMulti * tc.allDamageMulti;
+        return tapDamage[slot] * sc.skillTapTimes[slot] * sc.skillAllTapTimes * tc.tapDamageMulti * tc.allDamageMulti;
     }
 
     // パーティ全体のDPS（スキル・特性の倍率込み）
@@ -221,7 +211,7 @@ public class DamageControl : MonoBehaviour {
         double sum = 0;
         for (int i = 0; i < dpsDamage.Length; i++) {
             if (CheckSlot(i)) {
-                sum += dpsDamage[i] * GetTimes(sc.skillDpsTimes, i);
+                sum += dpsDamage[i] * sc.skillDpsTimes[i];
             }
         }
         return sum * sc.skillAllDpsTimes * tc.dpsDamageMulti * tc.allDamageMulti;
@@ -240,18 +230,7 @@ public class DamageControl : MonoBehaviour {
     /// </summary>
     private bool CheckSlot(int slot) {
         MemberSoukoControl msc = GameControl.memberSoukoControl;
-        if (msc.membersIndex == null || slot >= msc.membersIndex.Length) {
-            return false;
-        }
         int index = msc.membersIndex[slot];
         return index >= 0 && msc.soukoList.Exists(x => x.soukoIndex == index);
-    }
-
-    // スキルの枠ごとの倍率（未設定・0 は等倍）
-    private double GetTimes(double[] times, int slot) {
-        if (times == null || slot >= times.Length || times[slot] <= 0) {
-            return 1;
-        }
-        return times[slot];
     }
 }

@@ -45,14 +45,12 @@ public class DiamondControl : MonoBehaviour {
 	public void SetDiamond(int d){
 		diamond = d;
 		diamondNum.text = diamond.ToString();
-		if(diamond > beforeDiamond && GameControl.soundControl != null){
+		if(diamond > beforeDiamond){
 			GameControl.soundControl.PlayDiamondSE();
 		}
 		beforeDiamond = diamond;
 		diamondAnim.SetBool("Appear",true);
-		if(gameObject.activeInHierarchy){
-			StartCoroutine(HideDiamond());
-		}
+		StartCoroutine(HideDiamond());
 	}
 
 	public void SetBeforeDiamond(int d){

@@ -18,10 +18,6 @@ public class EnemyControl : MonoBehaviour {
 	private int enemyIndex;
 	private Coroutine appearCoroutine;
 
-	void Awake () {
-		CheckInstantiateEnemys();
-	}
-
 	// 現在（または直前に倒した）敵の番号。次の敵が出るまで変わらない
 	public int GetEnemyIndex(){
 		return enemyIndex;
@@ -44,7 +40,6 @@ public class EnemyControl : MonoBehaviour {
 	}
 
 	private void DeleteEnemy(){
-		CheckInstantiateEnemys();
 		for(int i = 0; i < instantiateEnemys.Length; i++){
 			if(instantiateEnemys[i] != null){
 				Destroy(instantiateEnemys[i]);
@@ -60,13 +55,12 @@ public class EnemyControl : MonoBehaviour {
 	/// </summary>
 	private IEnumerator AppearEnemy(){
 		yield return new WaitForSeconds(GameControl.stageControl.deleteSeconds);
-		CheckInstantiateEnemys();
 		bool bossFlg = GameControl.stageControl.GetBossFlg();
 		bool bigFlg = !bossFlg && GameControl.stageControl.GetChesterFlg();
 		if(bossFlg){
-			enemyIndex = Mathf.Clamp(bossIndex, 0, enemys.Length - 1);
+			enemyIndex = bossIndex;
 		}else{
-			enemyIndex = Random.Range(0, Mathf.Clamp(bossIndex, 1, enemys.Length));
+			enemyIndex = Random.Range(0, bossIndex);
 		}
 
 		GameObject enemy = (GameObject)Instantiate(enemys[enemyIndex]);
@@ -90,25 +84,8 @@ public class EnemyControl : MonoBehaviour {
 			}
 		}
 
-		Parameter param = enemy.GetComponent<Parameter>();
-		hpControl.enemyText.text = param != null ? param.characterName : string.Empty;
+		hpControl.enemyText.text = enemy.GetComponent<Parameter>().characterName;
 		GameControl.damageControl.SetDamageEnabled(true);
 		appearCoroutine = null;
-	}
-
-	// enemys と同じ長さにそろえる
-	private void CheckInstantiateEnemys(){
-		if(enemys == null){
-			enemys = new GameObject[0];
-		}
-		if(instantiateEnemys == null || instantiateEnemys.Length != enemys.Length){
-			GameObject[] old = instantiateEnemys;
-			instantiateEnemys = new GameObject[enemys.Length];
-			if(old != null){
-				for(int i = 0; i < old.Length && i < instantiateEnemys.Length; i++){
-					instantiateEnemys[i] = old[i];
-				}
-			}
-		}
 	}
 }

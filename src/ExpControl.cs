@@ -10,7 +10,7 @@ using System.Collections;
 public class ExpControl : MonoBehaviour {
 
 	public Text expText;
-	// 経験値クリスタル（無ければ空のオブジェクト）
+	// 経験値クリスタル
 	public GameObject expPrefab;
 
 	private double exp;
@@ -35,12 +35,7 @@ public class ExpControl : MonoBehaviour {
 	/// </summary>
 	public void DropExp(bool bossFlg, bool chesterFlg, double hpMax, int stage){
 		double dropExp = Calc.CalcExp(bossFlg, chesterFlg, hpMax, stage);
-		GameObject drop;
-		if(expPrefab != null){
-			drop = (GameObject)Instantiate(expPrefab);
-		}else{
-			drop = new GameObject("ExpDrop");
-		}
+		GameObject drop = (GameObject)Instantiate(expPrefab);
 		drop.transform.SetParent(this.transform, false);
 		drop.SetActive(true);
 		StartCoroutine(DropCoroutine(drop, dropExp));

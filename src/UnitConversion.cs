@@ -14,9 +14,6 @@ public static class UnitConversion {
 
     // 半角数字を全角数字に変換する（数字以外はそのまま）
     public static string HanToZenNum(string str) {
-        if (str == null) {
-            return string.Empty;
-        }
         StringBuilder sb = new StringBuilder(str.Length);
         foreach (char c in str) {
             if (c >= '0' && c <= '9') {
@@ -45,9 +42,6 @@ public static class UnitConversion {
     }
 
     private static string Conversion(double num, bool nextFlg) {
-        if (double.IsNaN(num)) {
-            return "0";
-        }
         string sign = string.Empty;
         if (num < 0) {
             sign = "-";

@@ -2,6 +2,7 @@
 // hold. Objects are named after their main component; engine references left null become blank
 // placeholders (stand-in engine). Placeholder content only, made by short loops; no game rule.
 using System;
+using System.Collections;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -19,7 +20,7 @@ public static class Scenes
         Engine.RegisterScene("Main", MainScene);
         Engine.RegisterScene("Gatya", Gatya);
         Engine.RegisterScene("Get", () => Add<GetAnimationControl>());
-        Engine.RegisterScene("Gousei", () => Add<GouseiAnimation>());
+        Engine.RegisterScene("Gousei", () => Add<GouseiAnimation>().rare = new AudioClip[4]);
         Engine.LeaveEmpty("StageControl.usingStageObject");
         Engine.LeaveEmpty("EnemyControl.instantiateEnemys");
         Prefabs.Register();
@@ -174,6 +175,17 @@ public static class Scenes
 
         var detail = Add<DetailDialogControl>();
         detail.detailPanel = Add<DialogControl>("detailPanel", false).gameObject;
+        var panel = detail.detailPanel.transform;
+        detail.characterImage = Add<Image>("characterImage", true, panel);
+        detail.nameText = Add<Text>("nameText", true, panel);
+        detail.rarityText = Add<Text>("rarityText", true, panel);
+        detail.tenseiText = Add<Text>("tenseiText", true, panel);
+        detail.tapDamageText = Add<Text>("tapDamageText", true, panel);
+        detail.dpsDamageText = Add<Text>("dpsDamageText", true, panel);
+        detail.skillNameText = Add<Text>("skillNameText", true, panel);
+        detail.skillDescriptionText = Add<Text>("skillDescriptionText", true, panel);
+        detail.tokuseiNameText = Add<Text>("tokuseiNameText", true, panel);
+        detail.tokuseiDescriptionText = Add<Text>("tokuseiDescriptionText", true, panel);
     }
 
     static GameObject Icon(string name, int i, Transform parent, bool member = false, bool quick = false)
@@ -195,6 +207,9 @@ public static class Scenes
         var open = Add<GatyaOpenAnimation>();
         open.clips = new AudioClip[4];
         open.KiraParent = Node("KiraParent");
+        open.openImage = Add<Image>("openImage");
+        open.openImage.sprite = Resources.Load<Sprite>("Gatya/item_0");
+        open.gameObject.AddComponent<GatyaOpenClip>().target = open.openImage;
         open.KiraPrefab = Engine.CreateAsset(() =>
         {
             var kira = new GameObject("Kira");
@@ -202,5 +217,20 @@ public static class Scenes
             new GameObject("KirakiraImage").transform.SetParent(kira.transform, false);
             return kira;
         });
+    }
+}
+
+/// <summary>The Gatya opening's placeholder clip: after the "Open" trigger its frames reach the
+/// one the script waits for, the sprite item_46.</summary>
+public class GatyaOpenClip : MonoBehaviour
+{
+    public Image target;
+
+    void Awake() { GetComponent<Animator>().onTrigger = t => { if (t == "Open") StartCoroutine(Play()); }; }
+
+    IEnumerator Play()
+    {
+        yield return new WaitForSeconds(1.5f);
+        target.sprite = Resources.Load<Sprite>("Gatya/item_46");
     }
 }

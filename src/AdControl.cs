@@ -1,14 +1,16 @@
 using UnityEngine;
+using GoogleMobileAds.Api;
 
 /// <summary>
 /// The Main scene's ads: a banner hidden once the player has paid, an interstitial that becomes
 /// ready every Index.adSpanInter seconds, and a rewarded video whose button shows after
 /// adSpanRange1…adSpanRange2 seconds (two minutes sooner with the ad-short trait). The video's
-/// reward, adDiamondRange1…adDiamondRange2 gems, is shown by the roulette.
+/// reward, adDiamondRange1…adDiamondRange2 gems, is shown by the roulette. No ad shows once a
+/// purchase is on record.
 /// </summary>
 public class AdControl : MonoBehaviour {
 
-    // 課金履歴（あればバナーとインタースティシャルを出さない）
+    // 課金履歴（あれば広告を出さない）
     public bool payHistory;
     // インタースティシャル表示可能
     public bool adInterReady;
@@ -18,37 +20,52 @@ public class AdControl : MonoBehaviour {
     // 報酬ダイヤ数を見せるルーレット
     public RouletteAnimation rouletteAnimation;
 
-    private bool bannerShown;
+    // 広告ユニットID
+    public string bannerUnitId = "ca-app-pub-banner-main";
+    public string interUnitId = "ca-app-pub-interstitial-main";
+    public string videoUnitId = "ca-app-pub-video-main";
+
+    private BannerView bannerView;
+    private InterstitialAd interstitial;
+    private RewardBasedVideoAd rewardVideo;
     private float interTime;
     private float rewardTime;
     private float rewardWaitTime;
 
     void Start() {
         if (!payHistory) {
-            ShowBanner();
+            bannerView = new BannerView(bannerUnitId, AdSize.Banner, AdPosition.Bottom);
+            bannerView.LoadAd(new AdRequest.Builder().Build());
         }
+        interstitial = new InterstitialAd(interUnitId);
+        interstitial.LoadAd(new AdRequest.Builder().Build());
+        rewardVideo = RewardBasedVideoAd.Instance;
+        rewardVideo.OnAdRewarded += HandleRewarded;
+        rewardVideo.LoadAd(new AdRequest.Builder().Build(), videoUnitId);
         adButton.SetActive(false);
         ResetRewardTime();
     }
 
-    void Update() {
-        // 課金したらバナーを消す
-        if (payHistory && bannerShown) {
-            HideBanner();
+    void OnDestroy() {
+        if (rewardVideo != null) {
+            rewardVideo.OnAdRewarded -= HandleRewarded;
         }
+    }
 
+    void Update() {
+        if (payHistory) {
+            return;
+        }
         if (!adInterReady) {
             interTime += Time.deltaTime;
             if (interTime >= Index.adSpanInter) {
                 adInterReady = true;
             }
         }
-
         if (!adButton.activeSelf) {
             rewardTime += Time.deltaTime;
             // 特性「広告短縮」で2分早く出る
-            float waitTime = rewardWaitTime - (GameControl.skillControl.adShortFlg ? 120f : 0f);
-            if (rewardTime >= waitTime) {
+            if (rewardTime >= rewardWaitTime - (GameControl.skillControl.adShortFlg ? 120f : 0f)) {
                 adButton.SetActive(true);
             }
         }
@@ -61,41 +78,38 @@ public class AdControl : MonoBehaviour {
         }
         adInterReady = false;
         interTime = 0f;
-        // 広告SDK: インタースティシャルを表示して次を読み込む（interstitial.Show()）
+        interstitial.Show();
+        interstitial.LoadAd(new AdRequest.Builder().Build());
     }
 
+    // 課金したらバナーを消す
     public void HideBanner() {
-        bannerShown = false;
-        // 広告SDK: バナーを隠す（bannerView.Hide()）
-    }
-
-    private void ShowBanner() {
-        bannerShown = true;
-        // 広告SDK: バナーを読み込んで表示する（bannerView.LoadAd()）
+        if (bannerView != null) {
+            bannerView.Hide();
+            bannerView = null;
+        }
     }
 
     // 動画広告ボタン
     public void ShowRewardVideo() {
-        if (!adButton.activeSelf) {
+        if (payHistory || !rewardVideo.IsLoaded()) {
             return;
         }
-        // 広告SDK: リワード動画を再生し、見終わったら OnRewarded() を呼ぶ（rewardBasedVideo.Show()）
+        adButton.SetActive(false);
+        rewardVideo.Show();
     }
 
     /// <summary>
     /// The video was watched: the roulette shows the gem count, one more gem with the ad-bonus
     /// trait, and the button waits for the next span.
     /// </summary>
-    private void OnRewarded() {
+    private void HandleRewarded(object sender, Reward args) {
         int rewardNum = Random.Range(Index.adDiamondRange1, Index.adDiamondRange2 + 1);
-        int diamond = rewardNum + (GameControl.tokuseiControl.adBonus ? 1 : 0);
-        GameControl.diamondControl.AddDiamond(diamond);
+        GameControl.diamondControl.AddDiamond(rewardNum + (GameControl.tokuseiControl.adBonus ? 1 : 0));
         GameControl.jissekiControl.adPlayNum++;
-        if (rouletteAnimation != null) {
-            rouletteAnimation.rewardNum = rewardNum;
-            rouletteAnimation.gameObject.SetActive(true);
-        }
-        adButton.SetActive(false);
+        rouletteAnimation.rewardNum = rewardNum;
+        rouletteAnimation.gameObject.SetActive(true);
+        rewardVideo.LoadAd(new AdRequest.Builder().Build(), videoUnitId);
         ResetRewardTime();
     }
 

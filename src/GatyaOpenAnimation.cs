@@ -109,8 +109,10 @@ public class GatyaOpenAnimation : MonoBehaviour {
 
     public void TapCoin () {
         if (coinFlg) {
-            // clips starts at rarity 3, so a rarity below 3 would give a negative index here.
-            GetComponent<AudioSource> ().PlayOneShot (clips[resultParam.rarity - 3]);
+            // clips starts at rarity 3; lower rarities play no jingle.
+            if (resultParam.rarity >= 3) {
+                GetComponent<AudioSource> ().PlayOneShot (clips[resultParam.rarity - 3]);
+            }
             StartCoroutine (AppearMonster ());
         }
     }

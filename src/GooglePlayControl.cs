@@ -1,4 +1,5 @@
 using UnityEngine;
+using GooglePlayGames;
 
 /// <summary>
 /// Google Play Games: sign-in, achievements and the cloud save. The cloud save is one line, the
@@ -13,9 +14,12 @@ public class GooglePlayControl : MonoBehaviour {
     // サインイン済みか
     private bool authenticated;
 
+    // クラウドセーブの名前
+    private const string saveName = "save";
+
     // サインイン
     public void ConnectGooglePlay() {
-        // Play Games SDK: PlayGamesPlatform.Activate(); Social.localUser.Authenticate(OnAuthenticated);
+        PlayGamesPlatform.Instance.Authenticate(OnAuthenticated);
     }
 
     /// <summary>
@@ -34,7 +38,7 @@ public class GooglePlayControl : MonoBehaviour {
         if (!authenticated) {
             return;
         }
-        // Play Games SDK: Social.ReportProgress(id, 100.0, success => {});
+        PlayGamesPlatform.Instance.ReportProgress(id, 100.0, success => { });
     }
 
     // クラウドにセーブ
@@ -42,18 +46,19 @@ public class GooglePlayControl : MonoBehaviour {
         if (!authenticated) {
             return;
         }
-        string saveLine = MakeSaveLine();
-        // Play Games SDK: SavedGame "save" に saveLine を書き込む
+        byte[] data = System.Text.Encoding.UTF8.GetBytes(MakeSaveLine());
+        PlayGamesPlatform.Instance.SavedGame.Write(saveName, data, success => { });
     }
 
     /// <summary>
-    /// Called by GameControl when the title asked for a restore. Reading the cloud save is the
-    /// SDK's; what cannot be read (no SDK, no save) ends the restore and reloads Main for a normal
-    /// start.
+    /// Called by GameControl when the title asked for a restore: signs in, reads the cloud save
+    /// and applies it; with nothing to read Main just starts again.
     /// </summary>
     public void RestoreData() {
-        // Play Games SDK: サインイン後、SavedGame "save" を読み込み、OnLoadData(読み込んだ文字列) を呼ぶ
-        OnLoadData(null);
+        ConnectGooglePlay();
+        PlayGamesPlatform.Instance.SavedGame.Read(saveName, (success, data) => {
+            OnLoadData(success ? System.Text.Encoding.UTF8.GetString(data) : null);
+        });
     }
 
     private void OnLoadData(string data) {
@@ -84,7 +89,7 @@ public class GooglePlayControl : MonoBehaviour {
 
     /// <summary>
     /// Reads the line as JissekiControl.LoadCheck does and applies it; each storage triple becomes
-    /// a new entry at level 1, numbered from the current soukoMaxNo.
+    /// a new entry at level 1, numbered from soukoMaxNo as other new entries are.
     /// </summary>
     private void ApplySaveLine(string data) {
         string[] strs = data.Split(',');
@@ -97,20 +102,16 @@ public class GooglePlayControl : MonoBehaviour {
             GameControl.adControl.payHistory = true;
             GameControl.adControl.HideBanner();
         }
-
-        int[] indexes = GameControl.jissekiControl.indexes;
-        for (int k = 0; k < indexes.Length && 4 + k < strs.Length; k++) {
-            indexes[k] = int.Parse(strs[4 + k]);
+        // 4〜22 は実績19個の段階
+        for (int k = 4; k < 23; k++) {
+            GameControl.jissekiControl.indexes[k - 4] = int.Parse(strs[k]);
         }
-
+        // 残りは倉庫の3つ組（最初の一体は倉庫番号 soukoMaxNo、以降は番号を進めて追加）
         MemberSoukoControl msc = GameControl.memberSoukoControl;
-        bool firstFlg = msc.soukoList.Count == 0;
-        for (int i = 4 + indexes.Length; i + 2 < strs.Length; i += 3) {
-            // 最初の一体は倉庫番号 soukoMaxNo のまま、以降は番号を進めて追加
-            if (!firstFlg) {
+        for (int i = 23; i < strs.Length; i += 3) {
+            if (i > 23) {
                 msc.soukoMaxNo++;
             }
-            firstFlg = false;
             SoukoLevelManagement slm = new SoukoLevelManagement(msc.soukoMaxNo, int.Parse(strs[i]), 1, 0, int.Parse(strs[i + 1]), int.Parse(strs[i + 2]), false);
             msc.AddSoukoList(slm);
         }

@@ -10,6 +10,8 @@ public class Purchaser : MonoBehaviour, IStoreListener
     private static IExtensionProvider m_StoreExtensionProvider; // The store-specific Purchasing subsystems.
 
     public GameObject UninstallDialog;
+    // The store keeps calling the first listener, so a reloaded scene's dialog is reached through this.
+    private static Purchaser current;
 
     private int diamond120 = 25;
     private int diamond960 = 250;
@@ -19,6 +21,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
     void Awake ()
     {
+        current = this;
         // コードで初期化を呼び出す
         if (m_StoreController == null)
         {
@@ -289,7 +292,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
         if (!GameControl.adControl.payHistory)
         {
             GameControl.adControl.payHistory = true;
-            UninstallDialog.SetActive(true);
+            current.UninstallDialog.SetActive(true);
         }
     }
 

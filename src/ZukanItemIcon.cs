@@ -28,9 +28,6 @@ public class ZukanItemIcon : MonoBehaviour {
 
 	private void ReloadItem(){
 		Parameter pm = GetParameter();
-		if(pm == null){
-			return;
-		}
 		iconImage.sprite = pm.image;
 		if(CheckZukan()){
 			iconImage.color = Color.white;
@@ -44,9 +41,6 @@ public class ZukanItemIcon : MonoBehaviour {
 	// 詳細を表示（未発見なら???のまま）
 	public void DetailButton(){
 		Parameter pm = GetParameter();
-		if(pm == null){
-			return;
-		}
 		ReloadItem();
 		detailImage.sprite = pm.image;
 		if(CheckZukan()){
@@ -67,11 +61,10 @@ public class ZukanItemIcon : MonoBehaviour {
 	}
 
 	private bool CheckZukan(){
-		return GameControl.zukanControl != null && GameControl.zukanControl.ExistsZukan(characterNo.ToString());
+		return GameControl.zukanControl.ExistsZukan(characterNo.ToString());
 	}
 
 	private Parameter GetParameter(){
-		GameObject prefab = Resources.Load<GameObject>("Character/" + characterNo);
-		return prefab != null ? prefab.GetComponent<Parameter>() : null;
+		return Resources.Load<GameObject>("Character/" + characterNo).GetComponent<Parameter>();
 	}
 }

@@ -43,7 +43,7 @@ namespace UnityEngine
     {
         /// <summary>The game's own platform.</summary>
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static NetworkReachability internetReachability { get; internal set; }
+        public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string persistentDataPath { get; internal set; }
         internal static readonly List<string> openedUrls = new List<string>();
         internal static bool quitRequested;
@@ -123,12 +123,13 @@ namespace UnityEngine
         public float GetAlpha() { return alpha; }
     }
 
-    /// <summary>No animation runs; parameters are remembered and triggers counted.</summary>
+    /// <summary>No animation runs; parameters are remembered. The host's placeholder clips
+    /// may listen to triggers (onTrigger), as an animation's events would follow them.</summary>
     public class Animator : Behaviour
     {
         internal readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        internal readonly List<string> triggers = new List<string>();
-        public void SetTrigger(string name) { triggers.Add(name); }
+        public System.Action<string> onTrigger;
+        public void SetTrigger(string name) { if (onTrigger != null) onTrigger(name); }
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { return bools.TryGetValue(name, out var v) && v; }
     }

@@ -57,9 +57,11 @@ namespace StandIn
 
         // ---- set-up -------------------------------------------------------------------------
 
-        /// <summary>Forgets every object, scene, resource, coroutine and log: a fresh player.</summary>
+        /// <summary>Ends the running game as quitting does (OnDisable, OnDestroy), then forgets
+        /// every object, scene, resource, coroutine and log: a fresh player.</summary>
         public static void Reset()
         {
+            foreach (var go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             foreach (var go in objects.ToArray()) MarkDestroyed(go);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); pendingLoads.Clear();
             scenes.Clear(); resourceFactories.Clear(); Placeholders.empty.Clear(); resources.Clear(); loadedScenes.Clear();

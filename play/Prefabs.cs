@@ -57,12 +57,21 @@ public static class Prefabs
         p.expSkillLvExp = 1;
         p.multiTokuseiLvExp = 1;
         p.expTokuseiLvExp = 1;
-        go.AddComponent(SkillOf(turn));
+        Configure(go.AddComponent(SkillOf(turn)), no);
         go.AddComponent(TokuseiOf(turn));
         p.skillName = "スキル：" + SkillOf(turn).Name;
         p.tokuseiName = "特性：" + TokuseiOf(turn).Name;
         go.AddComponent<SpriteRenderer>().sprite = p.image;
         return go;
+    }
+
+    /// <summary>Skill settings that the prefabs' inspector would hold, where the class's own
+    /// defaults do nothing: a tap buff, an evolution target in 1001–1250, all slots' cooldowns.</summary>
+    static void Configure(Component skill, int no)
+    {
+        if (skill is SkillDoubleRush rush) rush.tapTimes = 50f;
+        if (skill is SkillEvolution evolution) { evolution.fromNo = no; evolution.toNo = 1001 + Math.Abs(no) % 250; }
+        if (skill is SkillReduceCooldown reduce) reduce.all = true;
     }
 
     static GameObject Stage(int stage)

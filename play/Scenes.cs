@@ -42,38 +42,35 @@ public static class Scenes
         return go;
     }
 
-    static T[] Many<T>(string name, int n, bool active = true) where T : Component
-    {
-        return Enumerable.Range(0, n).Select(i => Add<T>(name + "[" + i + "]", active)).ToArray();
-    }
-
     static void Title()
     {
         var title = Add<TitleSceneManager>();
         title.ol = Add<ObbLoader>();
         title.ol.nextSceneName = "Main";
         title.adTop = Add<AdMobTop>();
-        title.restoreDialog = Add<DialogControl>("restoreDialog", false).gameObject;
+        title.restoreDialog = Dialog("restoreDialog");
     }
 
     static void MainScene()
     {
         Add<Camera>("Main Camera");
-        Add<SceneControl>();
+        var scene = Add<SceneControl>();
+        scene.offlineDialog = Dialog("offlineDialog");
+        scene.bossGetDialog = Dialog("bossGetDialog");
         Add<DamageControl>().outRange = 400f;
         var stage = Add<StageControl>();
         stage.stars = new GameObject[5];
         Add<HPControl>();
         Add<ExpControl>();
         Add<DiamondControl>();
-        Add<TicketControl>();
+        Add<TicketControl>().notEnoughDialog = Dialog("notEnoughDialog");
         Add<TokuseiControl>();
         Add<SaveControl>();
         Add<TimeControl>();
         Add<PlayerLevelControl>();
         Add<PrestageControl>();
         Add<GooglePlayControl>();
-        Add<Purchaser>();
+        Add<Purchaser>().UninstallDialog = Dialog("UninstallDialog");
         Add<SocialConnector.SocialConnect>();
 
         var get = Add<MonsterGetControl>();
@@ -108,8 +105,10 @@ public static class Scenes
         var lvUp = Add<LvUp>("LvUp", false);
         menu.menuArea[0] = lvUp.gameObject;
         menu.levelUpObject = lvUp;
-        lvUp.nameText = new Text[3]; lvUp.damageText = new Text[3]; lvUp.descriptionText = new Text[2];
-        lvUp.lvText = new Text[3]; lvUp.nextExpText = new Text[3]; lvUp.lvUpButtons = new GameObject[3];
+        lvUp.nameText = Texts("nameText", 3, lvUp.transform); lvUp.damageText = Texts("damageText", 3, lvUp.transform);
+        lvUp.descriptionText = Texts("descriptionText", 2, lvUp.transform); lvUp.lvText = Texts("lvText", 3, lvUp.transform);
+        lvUp.nextExpText = Texts("nextExpText", 3, lvUp.transform); lvUp.cooldownText = Add<Text>("cooldownText", true, lvUp.transform);
+        lvUp.lvUpButtons = new GameObject[3];
         menu.menuButtons = new Image[5];
         menu.menuButtonEnable = new Sprite[5];
         menu.menuButtonDisable = new Sprite[5];
@@ -120,6 +119,7 @@ public static class Scenes
 
         // パーティ6人（スキルボタンとドロップ先）、クイック3枠、倉庫1箱24枠
         var msc = Add<MemberSoukoControl>();
+        msc.soukoAlert = Dialog("soukoAlert");
         msc.membersIndex = Enumerable.Repeat(-1, 6).ToArray();
         msc.quickIndex = Enumerable.Repeat(-1, 3).ToArray();
         var members = Enumerable.Range(0, 6).Select(i => Icon("PartyIcon[" + i + "]", i, menu.partyArea.transform, member: true)).ToArray();
@@ -132,15 +132,17 @@ public static class Scenes
         msc.sortButtons = new Button[7];
 
         var gousei = Add<GouseiControl>();
+        gousei.invalidDialog = Dialog("invalidDialog");
         gousei.index1Image = Add<Image>("index1Image");
         gousei.index2Image = Add<Image>("index2Image");
         gousei.index1Image.gameObject.AddComponent<DropObject>();
         gousei.index2Image.gameObject.AddComponent<DropObject>();
-        gousei.checkDialog = Add<DialogControl>("checkDialog", false).gameObject;
+        gousei.checkDialog = Dialog("checkDialog");
         gousei.gouseiIcon = new Image[3]; gousei.lvText = new Text[3]; gousei.tsText = new Text[3];
 
         // 実績19行：受け取りボタンはパネルのスクロールビューの中
         var jisseki = Add<JissekiControl>();
+        jisseki.dataCheckWindow = Dialog("dataCheckWindow");
         jisseki.jissekiPanel = Node("jissekiPanel", false);
         var jissekiScroll = Add<ScrollRectEx>("JissekiScroll", true, jisseki.jissekiPanel.transform);
         jisseki.buttons = Enumerable.Range(0, 19).Select(i =>
@@ -174,7 +176,7 @@ public static class Scenes
         }
 
         var detail = Add<DetailDialogControl>();
-        detail.detailPanel = Add<DialogControl>("detailPanel", false).gameObject;
+        detail.detailPanel = Dialog("detailPanel");
         var panel = detail.detailPanel.transform;
         detail.characterImage = Add<Image>("characterImage", true, panel);
         detail.nameText = Add<Text>("nameText", true, panel);
@@ -186,6 +188,15 @@ public static class Scenes
         detail.skillDescriptionText = Add<Text>("skillDescriptionText", true, panel);
         detail.tokuseiNameText = Add<Text>("tokuseiNameText", true, panel);
         detail.tokuseiDescriptionText = Add<Text>("tokuseiDescriptionText", true, panel);
+    }
+
+    /// <summary>A dialog, hidden until shown, with its close button (DialogControl).</summary>
+    static GameObject Dialog(string name) { return Add<DialogControl>(name, false).gameObject; }
+
+    /// <summary>A panel's labels, inside it so that they hide with it.</summary>
+    static Text[] Texts(string name, int n, Transform panel)
+    {
+        return Enumerable.Range(0, n).Select(i => Add<Text>(name + "[" + i + "]", true, panel)).ToArray();
     }
 
     static GameObject Icon(string name, int i, Transform parent, bool member = false, bool quick = false)

@@ -115,7 +115,7 @@ public static class Scenes
 
         var tutorial = Add<TutorialControl>();
         tutorial.doneFlgs = new bool[12];
-        tutorial.menuButtons = new GameObject[5];
+        tutorial.menuButtons = Enumerable.Range(0, 5).Select(i => Node("menuButtons[" + i + "]")).ToArray();
 
         // パーティ6人（スキルボタンとドロップ先）、クイック3枠、倉庫1箱24枠
         var msc = Add<MemberSoukoControl>();
@@ -151,8 +151,11 @@ public static class Scenes
             b.index = i;
             return b.gameObject;
         }).ToArray();
-        jisseki.indexText = Enumerable.Range(0, 19).Select(i => Add<Text>("indexText[" + i + "]", true, jissekiScroll.transform)).ToArray();
-        jisseki.dataText = Enumerable.Range(0, 19).Select(i => Add<Text>("dataText[" + i + "]", true, jissekiScroll.transform)).ToArray();
+        // ラベルは X を次の段階・現在の値に置き換えるひな形
+        jisseki.indexText = Texts("indexText", 19, jissekiScroll.transform);
+        jisseki.dataText = Texts("dataText", 19, jissekiScroll.transform);
+        foreach (var label in jisseki.indexText) label.text = "目標 X";
+        foreach (var label in jisseki.dataText) label.text = "現在 X";
 
         // 図鑑：パネルの中に各モンスターの枠（押されるのはアイコンの子の画像）、詳細は共通
         var zukan = Add<ZukanControl>();

@@ -145,8 +145,10 @@ namespace StandIn
                 if (mb.awoken && Live(mb)) Send(mb, "OnApplicationPause", paused);
         }
 
+        /// <summary>The pointer enters the object; a hidden object takes no pointer events.</summary>
         public static void Hover(GameObject target)
         {
+            if (!target.activeInHierarchy) return;
             var e = Pointer(target, target);
             Execute<IPointerEnterHandler>(target, h => h.OnPointerEnter(e));
         }
@@ -154,6 +156,7 @@ namespace StandIn
         /// <summary>Begin drag, drag, drop and end drag, as the EventSystem delivers them.</summary>
         public static void Drag(GameObject from, GameObject to)
         {
+            if (!from.activeInHierarchy) return;
             var e = Pointer(from, from);
             e.pointerDrag = from;
             Execute<IBeginDragHandler>(from, h => h.OnBeginDrag(e));
@@ -168,6 +171,7 @@ namespace StandIn
         /// begins and ends at one point, with the object as the pressed one.</summary>
         public static void Click(GameObject target)
         {
+            if (!target.activeInHierarchy) return;
             var e = Pointer(target, target);
             var dragger = Handler<IBeginDragHandler>(target);
             if (dragger != null)

@@ -66,12 +66,13 @@ public static class Prefabs
     }
 
     /// <summary>Skill settings that the prefabs' inspector would hold, where the class's own
-    /// defaults do nothing: a tap buff, an evolution target in 1001–1250, all slots' cooldowns.</summary>
+    /// defaults do nothing: a tap buff, an evolution target in 1001–1250, all slots' cooldowns, all enemies' experience.</summary>
     static void Configure(Component skill, int no)
     {
         if (skill is SkillDoubleRush rush) rush.tapTimes = 50f;
         if (skill is SkillEvolution evolution) { evolution.fromNo = no; evolution.toNo = 1001 + Math.Abs(no) % 250; }
         if (skill is SkillReduceCooldown reduce) reduce.all = true;
+        if (skill is SkillExpUp up) up.allFlg = true;
     }
 
     static GameObject Stage(int stage)

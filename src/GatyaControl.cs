@@ -43,6 +43,10 @@ public class GatyaControl : MonoBehaviour {
             msc.soukoMaxNo++;
             SoukoLevelManagement slm = new SoukoLevelManagement(msc.soukoMaxNo, randomNo, 1, 0, 1, 0, false);
             msc.AddSoukoList(slm);
+            // パーティ・クイック枠に入ったら特性を付ける
+            if (msc.CheckMember(slm.soukoIndex) || msc.CheckQuick(slm.soukoIndex)) {
+                slm.GetParameterManagement().EnableTokusei(slm.soukoIndex);
+            }
             GameControl.detailDialogControl.soukoIndex = msc.soukoMaxNo;
         }
         GameControl.jissekiControl.gatyaNum++;

@@ -179,6 +179,7 @@ public class GouseiControl : MonoBehaviour {
                                                                 1, 0, 1 + tokuseiLvBonus, resultTensei, false);
             //倉庫に追加
             GameControl.memberSoukoControl.AddSoukoList(slmNew);
+            if (GameControl.memberSoukoControl.CheckMember(slmNew.soukoIndex) || GameControl.memberSoukoControl.CheckQuick(slmNew.soukoIndex)) slmNew.GetParameterManagement().EnableTokusei(slmNew.soukoIndex);
         }
 
         // The higher storage number is removed first, in either order of selection.

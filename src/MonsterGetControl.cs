@@ -47,6 +47,8 @@ public class MonsterGetControl : MonoBehaviour
         GameControl.memberSoukoControl.soukoMaxNo++;
         SoukoLevelManagement slm = new SoukoLevelManagement(GameControl.memberSoukoControl.soukoMaxNo, int.Parse(getEnemy.name), 1, 0, 1, 0, false);
         GameControl.memberSoukoControl.AddSoukoList(slm);
+        // A monster that lands in a party or quick slot brings its trait with it.
+        if (GameControl.memberSoukoControl.CheckMember(slm.soukoIndex) || GameControl.memberSoukoControl.CheckQuick(slm.soukoIndex)) slm.GetParameterManagement().EnableTokusei(slm.soukoIndex);
         // rarity starts at 1, so rarityImage needs one entry for each rarity.
         monsterGet.GetComponent<Image>().sprite = rarityImage[((GameObject)Resources.Load("Character/" + getEnemy.name)).GetComponent<Parameter>().rarity - 1];
         monsterGet.GetComponent<Animator>().SetTrigger("get");

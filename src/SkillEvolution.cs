@@ -27,7 +27,7 @@ public class SkillEvolution : Skill {
 
         // Old traits are disabled before the Parameter is swapped and re-enabled after, so only
         // the new form's traits stay applied.
-        GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).GetParameterManagement().DisableTokusei(i);
+        GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).GetParameterManagement().DisableTokusei(GameControl.memberSoukoControl.membersIndex[i]);
         // Evolution restarts the member at base level 1 with skill level 0.
         GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).baseLevel = 1;
         GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel = 0;
@@ -35,7 +35,7 @@ public class SkillEvolution : Skill {
         // Loads the new form's prefab from Resources/Character/{toNo}; the prefab must carry a
         // Parameter component.
         GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).SetParameterManagement(Resources.Load<GameObject>("Character/" + toNo).GetComponent<Parameter>());
-        GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).GetParameterManagement().EnableTokusei(i);
+        GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).GetParameterManagement().EnableTokusei(GameControl.memberSoukoControl.membersIndex[i]);
 
         // Refreshes the party display after the stored data has changed.
         GameControl.memberSoukoControl.SetMemberInfo();

@@ -33,8 +33,7 @@ public class SkillJisaAttack : Skill {
 
         int skillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
 
-        // Shares the coroutine name "SkillCriticalRush".
-        GlobalCoroutine.Go(DelayAttack(i, skillLevel), "SkillCriticalRush");
+        GlobalCoroutine.Go(DelayAttack(i, skillLevel), "SkillJisaAttack" + i);
         
         return cooldown;
     }

@@ -11,19 +11,15 @@ public class DragObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 	private GameObject dragIcon;
 
 	public void OnBeginDrag (PointerEventData eventData) {
-		SoukoIconControl sic = GetComponent<SoukoIconControl> ();
-		if (!enabled || sic == null || sic.index < 0) {
+		if (GetComponent<SoukoIconControl> ().index < 0) {
 			return;
 		}
-		GameObject prefab = GameControl.menuControl.dragPrefab;
-		if (prefab != null) {
-			dragIcon = (GameObject)Instantiate (prefab);
-			// パネルの子にすると倉庫アイコンの一覧に混ざるので、キャンバスの直下に置く
-			dragIcon.transform.SetParent (GameControl.menuControl.transform.root, false);
-			dragIcon.GetComponent<Image> ().sprite = GetComponent<Image> ().sprite;
-			dragIcon.transform.position = eventData.position;
-			dragIcon.SetActive (true);
-		}
+		dragIcon = (GameObject)Instantiate (GameControl.menuControl.dragPrefab);
+		// パネルの子にすると倉庫アイコンの一覧に混ざるので、キャンバスの直下に置く
+		dragIcon.transform.SetParent (GameControl.menuControl.transform.root, false);
+		dragIcon.GetComponent<Image> ().sprite = GetComponent<Image> ().sprite;
+		dragIcon.transform.position = eventData.position;
+		dragIcon.SetActive (true);
 		GameControl.soundControl.PlayDragSE ();
 	}
 

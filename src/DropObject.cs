@@ -11,13 +11,9 @@ using UnityEngine.EventSystems;
 public class DropObject : MonoBehaviour, IDropHandler {
 
 	public void OnDrop (PointerEventData eventData) {
-		if (!enabled || eventData.pointerDrag == null) {
-			return;
-		}
 		// ドラッグできないアイコンからは受け取らない
-		DragObject drag = eventData.pointerDrag.GetComponent<DragObject> ();
 		SoukoIconControl from = eventData.pointerDrag.GetComponent<SoukoIconControl> ();
-		if (drag == null || !drag.enabled || from == null || from.index < 0) {
+		if (!eventData.pointerDrag.GetComponent<DragObject> ().enabled || from.index < 0) {
 			return;
 		}
 		if (!GameControl.memberSoukoControl.soukoList.Exists (x => x.soukoIndex == from.index)) {
@@ -26,9 +22,9 @@ public class DropObject : MonoBehaviour, IDropHandler {
 
 		bool dropped = false;
 		GouseiControl gc = GameControl.gouseiControl;
-		if (gc != null && gameObject == gc.index1Image.gameObject) {
+		if (gameObject == gc.index1Image.gameObject) {
 			dropped = DropGousei (from, 1);
-		} else if (gc != null && gameObject == gc.index2Image.gameObject) {
+		} else if (gameObject == gc.index2Image.gameObject) {
 			dropped = DropGousei (from, 2);
 		} else {
 			SoukoIconControl to = GetComponent<SoukoIconControl> ();

@@ -12,28 +12,25 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float deltaTime { get; private set; }
         public static float time { get { return (float)now; } }
-        public static float unscaledDeltaTime { get; private set; }
         internal static double timeAsDouble { get { return now; } }
         internal static void Advance(double frame)
         {
-            unscaledDeltaTime = (float)frame;
             deltaTime = (float)(frame * timeScale);
             now += deltaTime;
         }
-        internal static void Reset() { now = 0; timeScale = 1f; deltaTime = unscaledDeltaTime = 0f; }
+        internal static void Reset() { now = 0; timeScale = 1f; deltaTime = 0f; }
     }
 
     /// <summary>The mouse, fed by the host: a press shows as down for its first frame.</summary>
     public static class Input
     {
-        static bool pressed, wasPressed, down, up;
+        static bool pressed, wasPressed, down;
         public static Vector3 mousePosition { get; private set; }
         public static bool GetMouseButton(int button) { return button == 0 && pressed; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
         internal static void Set(bool press, Vector3 position) { pressed = press; mousePosition = position; }
-        internal static void BeginFrame() { down = pressed && !wasPressed; up = !pressed && wasPressed; wasPressed = pressed; }
-        internal static void Reset() { pressed = wasPressed = down = up = false; mousePosition = Vector3.zero; }
+        internal static void BeginFrame() { down = pressed && !wasPressed; wasPressed = pressed; }
+        internal static void Reset() { pressed = wasPressed = down = false; mousePosition = Vector3.zero; }
     }
 
     public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
@@ -72,7 +69,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Engine.Write(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Engine.Write("Warning: " + message); }
         public static void LogError(object message) { Engine.Write("Error: " + message); }
     }
 
@@ -101,9 +97,6 @@ namespace UnityEngine
         public static float Log10(float f) { return (float)System.Math.Log10(f); }
         public static float Pow(float f, float p) { return (float)System.Math.Pow(f, p); }
         public static float Floor(float f) { return (float)System.Math.Floor(f); }
-        public static float Abs(float f) { return System.Math.Abs(f); }
-        public static float Min(float a, float b) { return a < b ? a : b; }
-        public static float Max(float a, float b) { return a > b ? a : b; }
     }
 
     public class Sprite : Object { }
@@ -113,14 +106,12 @@ namespace UnityEngine
     public class SpriteRenderer : Behaviour
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class CanvasRenderer : Component
     {
         float alpha = 1f;
         public void SetAlpha(float alpha) { this.alpha = alpha; }
-        public float GetAlpha() { return alpha; }
     }
 
     /// <summary>No animation runs; parameters are remembered. The host's placeholder clips
@@ -137,8 +128,7 @@ namespace UnityEngine
     /// <summary>An orthographic camera looking at a 1080 x 1920 screen, ten units high.</summary>
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
-        const float width = 1080f, height = 1920f;
+        const float orthographicSize = 5f, width = 1080f, height = 1920f;
 
         public static Camera main
         {
@@ -171,13 +161,11 @@ namespace UnityEngine
     {
         public string error { get; private set; }
         public bool isDone { get { return true; } }
-        public byte[] bytes { get; private set; }
 
         public WWW(string url)
         {
             string path = url.StartsWith("file://") ? url.Substring(7) : null;
-            if (path != null && File.Exists(path)) bytes = File.ReadAllBytes(path);
-            else error = path == null ? "Cannot connect to destination host" : "Couldn't open file " + path;
+            if (path == null || !File.Exists(path)) error = path == null ? "Cannot connect to destination host" : "Couldn't open file " + path;
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }

@@ -162,28 +162,19 @@ namespace StandIn
             Execute<IBeginDragHandler>(from, h => h.OnBeginDrag(e));
             e.position = Position(to);
             Execute<IDragHandler>(from, h => h.OnDrag(e));
-            e.pointerCurrentRaycast = new RaycastResult { gameObject = to };
             Execute<IDropHandler>(to, h => h.OnDrop(e));
             Execute<IEndDragHandler>(from, h => h.OnEndDrag(e));
         }
 
-        /// <summary>A tap on the object. Inside a drag handler (a scroll view) it is a drag that
-        /// begins and ends at one point, with the object as the pressed one.</summary>
+        /// <summary>A tap on an object inside a drag handler (a scroll view): a drag that begins
+        /// and ends at one point, with the object as the pressed one.</summary>
         public static void Click(GameObject target)
         {
             if (!target.activeInHierarchy) return;
             var e = Pointer(target, target);
-            var dragger = Handler<IBeginDragHandler>(target);
-            if (dragger != null)
-            {
-                e.pointerDrag = dragger;
-                Execute<IBeginDragHandler>(target, h => h.OnBeginDrag(e));
-                Execute<IEndDragHandler>(target, h => h.OnEndDrag(e));
-            }
-            else
-            {
-                Execute<IPointerClickHandler>(target, h => h.OnPointerClick(e));
-            }
+            e.pointerDrag = Handler<IBeginDragHandler>(target);
+            Execute<IBeginDragHandler>(target, h => h.OnBeginDrag(e));
+            Execute<IEndDragHandler>(target, h => h.OnEndDrag(e));
         }
 
         static PointerEventData Pointer(GameObject at, GameObject pressed)

@@ -1,12 +1,10 @@
 // Stand-in for UnityEngine.UI and UnityEngine.EventSystems / UnityEngine.Events: the UI
 // components hold what the scripts set; pointer and drag events come from StandIn.Engine.
-using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -25,7 +23,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position;
         public GameObject pointerDrag;
         public RaycastResult pointerPressRaycast;
-        public RaycastResult pointerCurrentRaycast;
     }
 
     public abstract class UIBehaviour : MonoBehaviour
@@ -36,13 +33,8 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Events
 {
-    public class UnityEvent<T0>
-    {
-        readonly List<System.Action<T0>> listeners = new List<System.Action<T0>>();
-        public void AddListener(System.Action<T0> call) { listeners.Add(call); }
-        public void RemoveListener(System.Action<T0> call) { listeners.Remove(call); }
-        public void Invoke(T0 arg) { foreach (var l in listeners.ToArray()) l(arg); }
-    }
+    /// <summary>Only declared by the scripts (ScrollRectExEvent), never raised.</summary>
+    public class UnityEvent<T0> { }
 }
 
 namespace UnityEngine.UI
@@ -74,12 +66,12 @@ namespace UnityEngine.UI
 
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
+        public Color highlightedColor;
     }
 
     public class Button : UIBehaviour
     {
-        public ColorBlock colors = new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, disabledColor = Color.white };
+        public ColorBlock colors = new ColorBlock { highlightedColor = Color.white };
     }
 
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler

@@ -11,7 +11,6 @@ namespace UnityEngine
         static double now;
         public static float timeScale = 1f;
         public static float deltaTime { get; private set; }
-        public static float time { get { return (float)now; } }
         internal static double timeAsDouble { get { return now; } }
         internal static void Advance(double frame)
         {

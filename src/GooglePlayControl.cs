@@ -3,7 +3,7 @@ using GooglePlayGames;
 
 /// <summary>
 /// Google Play Games: sign-in, achievements and the cloud save. The cloud save is one line, the
-/// one JissekiControl.SaveCheck builds: gems, tickets, player level, purchase flag, the
+/// one JissekiControl.SaveLine builds: gems, tickets, player level, purchase flag, the
 /// achievement tiers, then paramManIndex, tokuseiLevel and tenseiLevel per storage entry.
 /// </summary>
 public class GooglePlayControl : MonoBehaviour {
@@ -46,7 +46,7 @@ public class GooglePlayControl : MonoBehaviour {
         if (!authenticated) {
             return;
         }
-        byte[] data = System.Text.Encoding.UTF8.GetBytes(MakeSaveLine());
+        byte[] data = System.Text.Encoding.UTF8.GetBytes(GameControl.jissekiControl.SaveLine());
         PlayGamesPlatform.Instance.SavedGame.Write(saveName, data, success => { });
     }
 
@@ -68,23 +68,6 @@ public class GooglePlayControl : MonoBehaviour {
         }
         GameControl.restoreData = false;
         GameControl.sceneControl.ReloadMainScene();
-    }
-
-    // JissekiControl.SaveCheck と同じ形式
-    private string MakeSaveLine() {
-        string str = ",";
-        string line =
-            GameControl.diamondControl.GetDiamond().ToString() + str +
-            GameControl.ticketControl.GetTicket().ToString() + str +
-            GameControl.playerLevelControl.plv + str +
-            (GameControl.adControl.payHistory ? "1" : "0");
-        foreach (int i in GameControl.jissekiControl.indexes) {
-            line += str + i.ToString();
-        }
-        foreach (SoukoLevelManagement slm in GameControl.memberSoukoControl.soukoList) {
-            line += str + slm.paramManIndex + str + slm.tokuseiLevel + str + slm.tenseiLevel;
-        }
-        return line;
     }
 
     /// <summary>

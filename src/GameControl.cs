@@ -72,8 +72,7 @@ public class GameControl : MonoBehaviour {
         googlePlayControl = FindObjectOfType<GooglePlayControl>();
         adControl = FindObjectOfType<AdControl>();
 
-        Camera cam = Camera.main;
-        mainCam = cam != null ? cam.gameObject : GameObject.Find("Main Camera");
+        mainCam = Camera.main.gameObject;
 
         membersIconObject = membersIcon;
     }

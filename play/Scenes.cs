@@ -101,6 +101,7 @@ public static class Scenes
         // メニュー：0 強化、1 倉庫、2 ガチャ・ショップ、3 合成、4 倉庫の共通エリア
         var menu = Add<MenuControl>();
         menu.partyArea = Node("partyArea");
+        menu.damageLabel = Node("damageLabel");
         menu.menuArea = new GameObject[5];
         var lvUp = Add<LvUp>("LvUp", false);
         menu.menuArea[0] = lvUp.gameObject;

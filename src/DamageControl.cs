@@ -3,9 +3,10 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Deals the party's damage to the enemy through hpControl.Damage: a tap (mouse down above
-/// outRange, while enabled; a held button keeps hitting while SkillControl.swipeEnabled) hits for
-/// the party's tap damage, and the party's DPS hits once a second. Also counts taps, criticals and
-/// the highest tap, and measures the real DPS every Index.dpsCalcTime seconds.
+/// outRange, while enabled and an enemy is shown; a held button keeps hitting while
+/// SkillControl.swipeEnabled) hits for the party's tap damage, and the party's DPS hits once a
+/// second. Also counts taps, criticals and the highest tap, and measures the real DPS every
+/// Index.dpsCalcTime seconds.
 /// </summary>
 public class DamageControl : MonoBehaviour {
 
@@ -31,7 +32,7 @@ public class DamageControl : MonoBehaviour {
 
     void Update() {
         // タップ（スワイプスキル中は押しっぱなしでも連続ダメージ）
-        if (damageEnabled && Input.mousePosition.y > outRange) {
+        if (CheckDamage() && Input.mousePosition.y > outRange) {
             if (Input.GetMouseButtonDown(0)) {
                 swipeTime = 0f;
                 Tap();
@@ -121,14 +122,14 @@ public class DamageControl : MonoBehaviour {
     }
 
     /// <summary>
-    /// Damage from a skill or the DPS, only while damage is enabled. labelFlg shows the number;
-    /// criticalFlg lets it be a critical. A negative damage heals.
+    /// Damage from a skill or the DPS, only while damage is enabled and an enemy is shown. labelFlg
+    /// shows the number; criticalFlg lets it be a critical. A negative damage heals.
     /// </summary>
     public bool Damage(double damage, bool labelFlg) {
         return Damage(damage, labelFlg, false);
     }
     public bool Damage(double damage, bool labelFlg, bool criticalFlg) {
-        if (!damageEnabled) {
+        if (!CheckDamage()) {
             return false;
         }
         bool critical = false;
@@ -170,6 +171,12 @@ public class DamageControl : MonoBehaviour {
         }
         label.SetActive(true);
         Destroy(label, damageTextTime);
+    }
+
+    // ダメージは有効で、敵が出ている間だけ当たる（倒してから次の敵が出るまでやステージ切り替え中は当たらない）
+    private bool CheckDamage() {
+        EnemyControl ec = GameControl.enemyControl;
+        return damageEnabled && ec.instantiateEnemys[ec.GetEnemyIndex()] != null;
     }
 
     public void SetDamageEnabled(bool tf) {

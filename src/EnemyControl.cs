@@ -51,7 +51,7 @@ public class EnemyControl : MonoBehaviour {
 	/// <summary>
 	/// The boss in a boss battle, otherwise a random normal enemy, bigger when the stage rolled a
 	/// big enemy. Sets its HP, with TokuseiControl's total and boss/big/normal HP multipliers,
-	/// shows its name and enables damage.
+	/// shows its name and enables damage unless something that turns it off still covers the game.
 	/// </summary>
 	private IEnumerator AppearEnemy(){
 		yield return new WaitForSeconds(GameControl.stageControl.deleteSeconds);
@@ -85,7 +85,12 @@ public class EnemyControl : MonoBehaviour {
 		}
 
 		hpControl.enemyText.text = enemy.GetComponent<Parameter>().characterName;
-		GameControl.damageControl.SetDamageEnabled(true);
+		// タップガード（オプション・ルーレット）、倉庫・合成の共通エリア、実績パネル、捕獲シーンが
+		// 開いている間はダメージを戻さない（閉じたときにそれぞれが戻す）
+		GameControl.damageControl.SetDamageEnabled(!GameControl.sceneControl.tapGuard.activeSelf
+			&& !GameControl.menuControl.menuArea[4].activeSelf
+			&& !GameControl.jissekiControl.jissekiPanel.activeSelf
+			&& FindObjectOfType<GetAnimationControl>() == null);
 		appearCoroutine = null;
 	}
 }

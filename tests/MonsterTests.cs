@@ -61,6 +61,22 @@ public class MonsterTests : Game
     }
 
     [Fact]
+    public void NothingIsHitBehindTheGetScene_TheBattleGoesOnOnceItCloses()
+    {
+        Boot();
+        double kills = GameControl.jissekiControl.enemyNum;
+        Run("call DiamondControl.AddDiamond 40", "call SceneControl.Get", "wait 0.5");
+        double hp = GameControl.hpControl.GetHP();      // the next enemy, shown under the scene
+        Run("wait 1.5", "tap 3", "wait 6");
+        Assert.NotNull(Object.FindObjectOfType<GetAnimationControl>());
+        Assert.Equal(kills, GameControl.jissekiControl.enemyNum);
+        Assert.Equal(hp, GameControl.hpControl.GetHP());
+        Run("tap", "wait 1.1");
+        Assert.Null(Object.FindObjectOfType<GetAnimationControl>());
+        Assert.True(GameControl.hpControl.GetHP() < hp);
+    }
+
+    [Fact]
     public void TheGetButtonDoesNothingWithoutGems_AndShowsTheBossDialogOnTheBoss()
     {
         Boot();

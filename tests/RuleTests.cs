@@ -90,6 +90,7 @@ public class RuleTests : Game
         Run("tap");
         Assert.Equal(before - tap * times, hp.GetHP(), 6);
         Assert.Equal(count + criticals, GameControl.jissekiControl.criticalDamageNum);
+        Assert.Contains("damageTextPrefab(Clone): " + (tap * times) + (criticals > 0 ? "!" : ""), Screen());
     }
 
     [Fact]

@@ -131,7 +131,7 @@ public class SaveControl : MonoBehaviour {
         dateTime = new List<System.DateTime>();
         //経験値受取りボタンが表示されている場合
         if (GameControl.timeControl.ExpRewardsIcon.activeSelf || tempDateTime >= System.DateTime.Now) {
-            dateTime.Add(tempDateTime);
+            dateTime.Add(GameControl.timeControl.ExpRewardsIcon.activeSelf ? GameControl.timeControl.GetFromTime() : tempDateTime);
         }
         else {
             dateTime.Add(System.DateTime.Now);
@@ -283,7 +283,7 @@ public class SaveControl : MonoBehaviour {
         saveExists = true;
 
         dateTime = ES2.LoadList<System.DateTime>(savedDateFileName);
-        // Kept so the next save can retain this time while offline exp is still pending.
+        // Kept so the next save can retain this time while it lies ahead of the clock.
         tempDateTime = dateTime[0];
         GameControl.timeControl.SetFromTime(dateTime[0]);
         // The from time must be set before offline exp is computed.

@@ -51,6 +51,8 @@ public class TimeControl : MonoBehaviour {
 			}else{
 				canGetFlg = true;
 			}
+		}else{
+			canGetFlg = true;
 		}
 	}
 	/// <summary>
@@ -76,6 +78,9 @@ public class TimeControl : MonoBehaviour {
 		ExpRewardsIcon.SetActive(false);
 	}
 
+	public System.DateTime GetFromTime(){
+		return fromTime;
+	}
 	public void SetFromTime(System.DateTime from){
 		fromTime = from;
 	}

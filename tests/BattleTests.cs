@@ -91,4 +91,14 @@ public class BattleTests : Game
         Assert.False(time.ExpRewardsIcon.activeSelf);
         Assert.Empty(Engine.Errors);
     }
+
+    [Fact]
+    public void AShortAbsenceLeavesTheNextAbsencePaying()
+    {
+        Boot();
+        Run("background 0", "wait 4", "background 5", "wait 4");
+        Assert.True(GameControl.timeControl.ExpRewardsIcon.activeSelf);
+        Assert.True(GameControl.timeControl.rewardExp >= 1);
+        Assert.Empty(Engine.Errors);
+    }
 }

@@ -90,6 +90,25 @@ public class ProgressTests : Game
     }
 
     [Fact]
+    public void ARewardWaitingOnTheIconIsSavedAgainstTheTimeTheAppLeft()
+    {
+        Boot();
+        DateTime left = DateTime.Now;
+        Run("background 5", "wait 5");   // the reward waits on the icon through the timed saves
+        Assert.True(GameControl.timeControl.ExpRewardsIcon.activeSelf);
+        Assert.InRange(ES2.LoadList<DateTime>("savedDate")[0], left, left.AddSeconds(1));
+        Restart();
+        Run("wait 3");
+
+        // the next start pays the seconds since the app left, not a day's
+        double hpMax = GameControl.hpControl.GetHPMax(), seconds = (DateTime.Now - left).TotalSeconds;
+        double most = Math.Floor(GameControl.damageControl.GetDpsDamage() / 2 * seconds / hpMax) * Calc.CalcExp(false, false, hpMax, Stage.GetStageIndex() + 1);
+        Assert.True(GameControl.timeControl.ExpRewardsIcon.activeSelf);
+        Assert.InRange(GameControl.timeControl.rewardExp, 1, most);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void ThePeriodicSaveBeginsAfterItsDelay_AndEveryCategoryRoundTrips()
     {
         Boot();   // Main has run about 3 s: the first save comes at saveDelaySec + saveCycleSec = 6 s

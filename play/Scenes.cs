@@ -82,6 +82,8 @@ public static class Scenes
         sound.bgmSlider = Add<Slider>("bgmSlider");
         sound.seSlider = Add<Slider>("seSlider");
         sound.bgmSlider.value = sound.seSlider.value = 1f;
+        sound.bgmSlider.onValueChanged.AddListener(sound.SetBGMVolume);
+        sound.seSlider.onValueChanged.AddListener(sound.SetSEVolume);
 
         var skill = Add<SkillControl>();
         skill.skillReuseTime = Enumerable.Range(0, 6).Select(i => { var r = Add<SkillReuseTime>("SkillReuseTime[" + i + "]"); r.index = i; return r; }).ToArray();

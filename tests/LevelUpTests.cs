@@ -62,15 +62,33 @@ public class LevelUpTests : Game
         Assert.Empty(Engine.Errors);
     }
 
-    [Fact]
-    public void TheBgmSliderSetsTheMixerInDecibels()
+    [Theory]
+    [InlineData("0.5", "0.1", -6.0206f, -20f)]
+    [InlineData("0", "0.75", -80f, -2.4988f)]   // 0 gives the -80 dB floor
+    public void TheVolumeSlidersSetTheMixerInDecibelsAndComeBackAfterARestart(string bgm, string se, float bgmDb, float seDb)
     {
         Boot();
-        Run("call SoundControl.SetBGMVolume 0.5");
-        Assert.True(GameControl.soundControl.mixer.GetFloat("BGM", out float db));
-        Assert.Equal(-6.0206f, db, 3);
-        Run("call SoundControl.SetBGMVolume 0");
-        GameControl.soundControl.mixer.GetFloat("BGM", out db);
-        Assert.Equal(-80f, db, 3);
+        Run("call bgmSlider.set_value " + bgm, "call seSlider.set_value " + se);
+        Mixer(GameControl.soundControl.mixer, bgmDb, seDb);
+        Run("wait 4");   // the first timed save comes 6 s into Main
+        Assert.Empty(Engine.Errors);   // Reset forgets them
+        Engine.Reset(); Engine.EchoLogs = false; Engine.PersistentDataPath = dataPath;
+        host = new Host(output.Add);
+        host.Start();
+        Run("wait 2");
+        Mixer(UnityEngine.Object.FindObjectOfType<TitleSceneManager>().mixer, bgmDb, seDb);
+        Run("call TitleSceneManager.TouchTitile", "wait 3");
+        Mixer(GameControl.soundControl.mixer, bgmDb, seDb);
+        Assert.Equal(bgm, Get("bgmSlider.value"));
+        Assert.Equal(se, Get("seSlider.value"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    static void Mixer(UnityEngine.Audio.AudioMixer mixer, float bgmDb, float seDb)
+    {
+        Assert.True(mixer.GetFloat("BGM", out float bgm));
+        Assert.True(mixer.GetFloat("SE", out float se));
+        Assert.Equal(bgmDb, bgm, 3);
+        Assert.Equal(seDb, se, 3);
     }
 }

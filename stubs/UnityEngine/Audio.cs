@@ -10,7 +10,8 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { }
+        public AudioClip lastOneShot { get; private set; }
+        public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
     }
 }
 

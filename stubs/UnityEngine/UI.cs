@@ -33,8 +33,15 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Events
 {
-    /// <summary>Only declared by the scripts (ScrollRectExEvent), never raised.</summary>
-    public class UnityEvent<T0> { }
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    /// <summary>Declared by the scripts (ScrollRectExEvent); raised by Slider.</summary>
+    public class UnityEvent<T0>
+    {
+        UnityAction<T0> calls;
+        public void AddListener(UnityAction<T0> call) { calls += call; }
+        public void Invoke(T0 arg0) { if (calls != null) calls(arg0); }
+    }
 }
 
 namespace UnityEngine.UI
@@ -59,9 +66,22 @@ namespace UnityEngine.UI
 
     public class Slider : UIBehaviour
     {
+        public class SliderEvent : UnityEngine.Events.UnityEvent<float> { }
+        public SliderEvent onValueChanged = new SliderEvent();
+
         float current;
-        /// <summary>Kept within 0..1, the slider's range.</summary>
-        public float value { get { return current; } set { current = Mathf.Clamp(value, 0f, 1f); } }
+        /// <summary>Kept within 0..1, the slider's range; a change raises onValueChanged.</summary>
+        public float value
+        {
+            get { return current; }
+            set
+            {
+                float next = Mathf.Clamp(value, 0f, 1f);
+                if (next == current) return;
+                current = next;
+                onValueChanged.Invoke(current);
+            }
+        }
     }
 
     public struct ColorBlock

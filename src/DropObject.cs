@@ -59,6 +59,7 @@ public class DropObject : MonoBehaviour, IDropHandler {
 			}
 			SetSlot (to, newIndex);
 			msc.soukoList.Find (x => x.soukoIndex == newIndex).GetParameterManagement ().EnableTokusei (newIndex);
+			if (newIndex == GameControl.gouseiControl.soukoIndex1 || newIndex == GameControl.gouseiControl.soukoIndex2) GameControl.gouseiControl.ReverseDefault (false);
 		}
 		msc.SetMemberInfo ();
 		msc.ReloadQuick ();

@@ -179,6 +179,22 @@ public class MonsterTests : Game
         Assert.Empty(Engine.Errors);
     }
 
+    [Fact]
+    public void AMonsterMovedIntoThePartyLeavesTheFusionSlots()
+    {
+        Boot();
+        Capture(10);
+        int count = Msc.soukoList.Count;
+        Run("call MenuControl.PressMenuButton 3", "wait 2", "drag SoukoIcon[9] index1Image", "drag SoukoIcon[9] PartyIcon[0]");
+        Assert.Equal(-1, GameControl.gouseiControl.soukoIndex1);
+        Run("drag SoukoIcon[10] index2Image");
+        Assert.False(GameControl.gouseiControl.gouseiButon.GetComponent<UnityEngine.UI.Button>().enabled);
+        Run("call GouseiControl.GouseiExecute");
+        Assert.Equal(9, Msc.membersIndex[0]);
+        Assert.Equal(count, Msc.soukoList.Count);
+        Assert.Empty(Engine.Errors);
+    }
+
     [Theory]
     [InlineData(129, 18, -1)]     // special pairs, both orders
     [InlineData(18, 129, -1)]

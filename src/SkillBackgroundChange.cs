@@ -13,6 +13,9 @@ public class SkillBackgroundChange : Skill
 
     public override int UseSkill(int i)
     {
+        // ランダムなステージの背景画像に変更
+        Sprite sprite = Resources.Load<GameObject>("StageEnemy/Stage" + Random.Range(1, Index.stageNum + 1)).transform.FindChild("BackGround").GetComponent<SpriteRenderer>().sprite;
+        GameControl.stageControl.usingStageObject.transform.FindChild("BackGround").GetComponent<SpriteRenderer>().sprite = sprite;
         return cooldown;
     }
 

@@ -282,7 +282,7 @@ public class SkillTests : Game
     [Theory]
     [InlineData(typeof(SkillPotato), "じゃがいも", "potato")]
     [InlineData(typeof(SkillRamu), "ジンギスカン", "ramu")]
-    [InlineData(typeof(SkillBackgroundChange), null, null)]   // no effect in its code
+    [InlineData(typeof(SkillBackgroundChange), null, null)]   // the background only, below
     public void VisualSkillsDisguiseTheEnemyOnly(Type skill, string name, string sprite)
     {
         Boot();
@@ -297,6 +297,22 @@ public class SkillTests : Game
         Assert.Equal(sprite ?? image, look.sprite.name);
         Assert.Equal(hp, Hp.GetHP());
         CoolingDown(slot);
+    }
+
+    [Fact]
+    public void BackgroundChangeGivesTheStageARandomStagesBackground_APressDuringTheCooldownChangesNothing()
+    {
+        Boot();
+        int slot = Member(typeof(SkillBackgroundChange));
+        Tc.dpsDamageMulti = 0;
+        var bg = Stage.usingStageObject.transform.FindChild("BackGround").GetComponent<SpriteRenderer>();
+        Assert.Equal("stage_bg_1", bg.sprite.name);
+        Use(slot);
+        string changed = bg.sprite.name;
+        Assert.Matches(@"^stage_bg_([2-9]|[1-3]\d|4[0-2])$", changed);   // another of the 42 (seed 1)
+        CoolingDown(slot);
+        Use(slot);
+        Assert.Equal(changed, bg.sprite.name);
     }
 
     [Fact]

@@ -59,7 +59,11 @@ public class DropObject : MonoBehaviour, IDropHandler {
 			}
 			SetSlot (to, newIndex);
 			msc.soukoList.Find (x => x.soukoIndex == newIndex).GetParameterManagement ().EnableTokusei (newIndex);
-			if (newIndex == GameControl.gouseiControl.soukoIndex1 || newIndex == GameControl.gouseiControl.soukoIndex2) GameControl.gouseiControl.ReverseDefault (false);
+			// 合成枠に選ばれていたモンスターなら合成枠を空にする（使用中のモンスターは合成できない）
+			GouseiControl gc = GameControl.gouseiControl;
+			if (newIndex == gc.soukoIndex1 || newIndex == gc.soukoIndex2) {
+				gc.ReverseDefault (false);
+			}
 		}
 		msc.SetMemberInfo ();
 		msc.ReloadQuick ();

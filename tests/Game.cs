@@ -20,6 +20,15 @@ public abstract class Game : World
         GameControl.monsterGetControl.chanceValue = 0;
     }
 
+    /// <summary>Quits and starts the app again on the same save folder, at its title.</summary>
+    protected void Relaunch()
+    {
+        Assert.Empty(Engine.Errors);   // Reset forgets them
+        Engine.Reset(); Engine.EchoLogs = false; Engine.PersistentDataPath = dataPath; UnityEngine.Random.InitState(1);
+        host = new Host(output.Add);
+        host.Start();
+    }
+
     /// <summary>Commands that print nothing when they work (wait, tap, call …).</summary>
     protected void Run(params string[] lines)
     {

@@ -71,10 +71,7 @@ public class LevelUpTests : Game
         Run("call bgmSlider.set_value " + bgm, "call seSlider.set_value " + se);
         Mixer(GameControl.soundControl.mixer, bgmDb, seDb);
         Run("wait 4");   // the first timed save comes 6 s into Main
-        Assert.Empty(Engine.Errors);   // Reset forgets them
-        Engine.Reset(); Engine.EchoLogs = false; Engine.PersistentDataPath = dataPath;
-        host = new Host(output.Add);
-        host.Start();
+        Relaunch();
         Run("wait 2");
         Mixer(UnityEngine.Object.FindObjectOfType<TitleSceneManager>().mixer, bgmDb, seDb);
         Run("call TitleSceneManager.TouchTitile", "wait 3");

@@ -19,10 +19,7 @@ public class ProgressTests : Game
     /// stops as soon as Main has loaded its save (before the party's first damage).</summary>
     void Restart()
     {
-        Assert.Empty(Engine.Errors);   // Reset forgets them
-        Engine.Reset(); Engine.EchoLogs = false; Engine.PersistentDataPath = dataPath; UnityEngine.Random.InitState(1);
-        host = new Host(output.Add);
-        host.Start();
+        Relaunch();
         Run("wait 2", "call TitleSceneManager.TouchTitile");
         for (int i = 0; i < 30 && (Engine.ActiveScene != "Main" || Stage == null || Stage.usingStageObject == null); i++) Run("wait 0.1");
         Assert.NotNull(Stage.usingStageObject);

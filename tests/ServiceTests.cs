@@ -27,9 +27,7 @@ public class ServiceTests : Game
         var monsters = GameControl.memberSoukoControl.soukoList.Select(s => s.paramManIndex).ToList();
         foreach (var file in Directory.GetFiles(dataPath)) File.Delete(file);   // the cloud folder stays
 
-        Engine.Reset(); Engine.EchoLogs = false; Engine.PersistentDataPath = dataPath; Random.InitState(1);
-        host = new Host(output.Add);
-        host.Start();
+        Relaunch();
         Run("wait 2", "call TitleSceneManager.RestoreDialog true", "call TitleSceneManager.RestoreExecute", "wait 3");
         Assert.Equal("Main", Engine.ActiveScene);
         Assert.Equal(gems, Gems);

@@ -22,7 +22,7 @@ public class BattleTests : Game
 
     [Theory]
     [InlineData(0, 100, -80f, 0f)]
-    [InlineData(50, 10, -6.02f, -20f)]   // saved as percent (SaveControl.SaveEtcData)
+    [InlineData(50, 10, -6.0206f, -20f)]   // saved as percent (SaveControl.SaveEtcData)
     public void SavedVolumesReachTheTitleMixer(int bgmPercent, int sePercent, float bgmDb, float seDb)
     {
         // etcData: 4 BGM, 5 SE, 10 the purchase flag
@@ -30,11 +30,7 @@ public class BattleTests : Game
         host = new Host(output.Add);
         host.Start();
         Run("wait 1");
-        var mixer = Object.FindObjectOfType<TitleSceneManager>().mixer;
-        Assert.True(mixer.GetFloat("BGM", out float bgm));
-        Assert.True(mixer.GetFloat("SE", out float se));
-        Assert.Equal(bgmDb, bgm, 2);
-        Assert.Equal(seDb, se, 2);
+        Mixer(Object.FindObjectOfType<TitleSceneManager>().mixer, bgmDb, seDb);
     }
 
     [Fact]

@@ -29,6 +29,15 @@ public abstract class Game : World
         host.Start();
     }
 
+    /// <summary>The mixer's BGM and SE volumes, in decibels.</summary>
+    protected static void Mixer(UnityEngine.Audio.AudioMixer mixer, float bgmDb, float seDb)
+    {
+        Assert.True(mixer.GetFloat("BGM", out float bgm));
+        Assert.True(mixer.GetFloat("SE", out float se));
+        Assert.Equal(bgmDb, bgm, 3);
+        Assert.Equal(seDb, se, 3);
+    }
+
     /// <summary>Commands that print nothing when they work (wait, tap, call …).</summary>
     protected void Run(params string[] lines)
     {

@@ -80,12 +80,4 @@ public class LevelUpTests : Game
         Assert.Equal(se, Get("seSlider.value"));
         Assert.Empty(Engine.Errors);
     }
-
-    static void Mixer(UnityEngine.Audio.AudioMixer mixer, float bgmDb, float seDb)
-    {
-        Assert.True(mixer.GetFloat("BGM", out float bgm));
-        Assert.True(mixer.GetFloat("SE", out float se));
-        Assert.Equal(bgmDb, bgm, 3);
-        Assert.Equal(seDb, se, 3);
-    }
 }

@@ -61,6 +61,7 @@ public class GetAnimationControl : MonoBehaviour {
         }
         
         if (finish && Input.GetMouseButton (0)) {
+            finish = false;
             GameControl.soundControl.ResumeBgm ();
             GameControl.damageControl.SetDamageEnabled (true);
             SceneManager.UnloadSceneAsync ("Get");

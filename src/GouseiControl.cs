@@ -94,8 +94,8 @@ public class GouseiControl : MonoBehaviour {
             // Only pairings in the above-1000 range can turn into a repeat; elsewhere an
             // already-discovered result still makes a new creature.
             if (paramIndex1 > 1000) {
-                //リストの中で同じものを探す
-                if (GameControl.memberSoukoControl.soukoList.Exists(x => x.paramManIndex == resultIndex)) {
+                //リストの中で同じものを探す（配合に使う2体は消えるので除く）
+                if (GameControl.memberSoukoControl.soukoList.Exists(x => x.paramManIndex == resultIndex && x.soukoIndex != soukoIndex1 && x.soukoIndex != soukoIndex2)) {
                     duplicateFlg = true;
                 } else {
                     duplicateFlg = false;
@@ -167,7 +167,7 @@ public class GouseiControl : MonoBehaviour {
         //図鑑の中に、作り直しフラグがOnなら(実態は送ったのでそのまま)
         if (duplicateFlg) {
             //図鑑の中から該当者を見つけて天井
-            SoukoLevelManagement tenjo = GameControl.memberSoukoControl.soukoList.Find(x => x.paramManIndex == resultIndex);
+            SoukoLevelManagement tenjo = GameControl.memberSoukoControl.soukoList.Find(x => x.paramManIndex == resultIndex && x.soukoIndex != soukoIndex1 && x.soukoIndex != soukoIndex2);
             //新しく出来たものが1になることを考慮して＋1
             tenjo.tenseiLevel += resultTensei + 1;
 

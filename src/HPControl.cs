@@ -23,7 +23,7 @@ public class HPControl : MonoBehaviour{
         bool killFlg = false;
         // Any hit that leaves less than one HP counts as a kill, so hp 10 with damage 9.5 ends the
         // enemy; damage is disabled before the enemy is destroyed.
-        if(hp <= damage + 1){
+        if(hp < damage + 1){
             hp = 0;
             GameControl.damageControl.SetDamageEnabled(false);
             GameControl.stageControl.DestroyEnemy();

@@ -52,7 +52,7 @@ public class MenuControl : MonoBehaviour
         else if (targetPos >= anchoredPos.y)
         {
             movePos(true);
-            if (pos.y > targetPos)
+            if (pos.y >= targetPos)
             {
                 pos.y = targetPos;
                 // At full height, the damage out-range grows by the menu height and skills are

@@ -114,8 +114,8 @@ public class SkillControl : MonoBehaviour {
     string[] ansIndex = new string[] { "A ", "B ", "C ", "D " };
 
     public void QuizStart() {
-        // The upper bound is exclusive, so only rows 0 to 9 are asked.
-        quizNum = Random.Range(0, 10);
+        // The upper bound is exclusive, so every row of quizStr can be asked.
+        quizNum = Random.Range(0, quizStr.GetLength(0));
         for (int i = 0; i < 5; i++) {
             quizText[i].text = quizStr[quizNum, i];
         }

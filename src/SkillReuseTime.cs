@@ -20,6 +20,11 @@ public class SkillReuseTime : MonoBehaviour {
 		// There are eight updates 0.5 seconds apart, so the text stays live for about 4 seconds.
 		for(int i = 0; i < 8; i++){
 			yield return new WaitForSeconds (0.5f);
+			// Once the cooldown is over the text stops at 00:00:00.
+			if (GameControl.skillControl.skillUsableTime [index] < DateTime.Now) {
+				time.text = TimeSpan.Zero.ToString ();
+				break;
+			}
 			time.text = (GameControl.skillControl.skillUsableTime [index] - DateTime.Now).ToString ().Substring (0, 8);
 		}
 	}

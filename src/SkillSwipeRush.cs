@@ -31,16 +31,17 @@ public class SkillSwipeRush : Skill {
         // Restarting cancels the earlier disable coroutine, so a new use restarts the full timer.
         GameObject.Destroy(GameObject.Find("SkillSwipeRush"));
 
-        GlobalCoroutine.Go(DisableSwipe(), "SkillSwipeRush");
+        GlobalCoroutine.Go(DisableSwipe(skillLevel), "SkillSwipeRush");
 
         return cooldown;
     }
 
     /// <summary>
-    /// Ends the swipe after seconds, the same timer shown in the description as a whole number.
+    /// Ends the swipe after the level's time, the same timer shown in the description as a whole
+    /// number.
     /// </summary>
-    private IEnumerator DisableSwipe() {
-        yield return new WaitForSeconds(seconds);
+    private IEnumerator DisableSwipe(int skillLevel) {
+        yield return new WaitForSeconds((float)CalcEnableTime(skillLevel));
         GameControl.skillControl.swipeEnabled = false;
     }
 

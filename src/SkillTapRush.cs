@@ -50,6 +50,6 @@ public class SkillTapRush : Skill {
             skillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == index).skillLevel;
         }
         // Level 1 shows ceil(0.2 + 1) = 2 times.
-        return seconds + " 秒間、タップ回数が\n" + Math.Ceiling(skillLevel == 0 ? CalcTimes(1) : CalcTimes(skillLevel) + 1) + " 倍";
+        return seconds + " 秒間、タップ回数が\n" + Math.Ceiling((skillLevel == 0 ? CalcTimes(1) : CalcTimes(skillLevel)) + 1) + " 倍";
     }
 }

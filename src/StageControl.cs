@@ -263,6 +263,12 @@ public class StageControl : MonoBehaviour {
 			stars[i].SetActive(true);
 			yield return new WaitForSeconds(0.1f);
 		}
+		// 戻ったときは今のステージより先の星を消す
+		if(appearNum > 0){
+			for(int i = appearNum; i < stars.Length; i ++){
+				stars[i].SetActive(false);
+			}
+		}
 		if(appearNum == 0 && !firstFlg){
 			stars[stars.Length-1].SetActive(true);
 			yield return new WaitForSeconds(0.7f);

@@ -14,10 +14,11 @@ public class TokuseiBackLight : Tokusei{
 
 	public override void DisableTokusei (int index){
 		int tokuseiLevel = GameControl.memberSoukoControl.soukoList.Find (x => x.soukoIndex == index).tokuseiLevel;
-		// This subtracts whatever the level is, so each call must pair with an Enable that
-		// counted.
-		GameControl.tokuseiControl.effectBackLight--;
-		GameControl.tokuseiControl.ReloadEffect ();
+		// Like Enable, this counts only at level above 0.
+		if (tokuseiLevel > 0) {
+			GameControl.tokuseiControl.effectBackLight--;
+			GameControl.tokuseiControl.ReloadEffect ();
+		}
 	}
 
 	//Tooltip description

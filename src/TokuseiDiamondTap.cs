@@ -21,8 +21,9 @@ public class TokuseiDiamondTap : Tokusei{
 
 	public override void DisableTokusei (int index){
 		int tokuseiLevel = GameControl.memberSoukoControl.soukoList.Find (x => x.soukoIndex == index).tokuseiLevel;
-		// The flag is cleared even if another holder remains.
-		GameControl.tokuseiControl.tapDiamondFlg = false;
+		// The flag stays on while another party or quick member still holds this trait.
+		MemberSoukoControl msc = GameControl.memberSoukoControl;
+		GameControl.tokuseiControl.tapDiamondFlg = msc.soukoList.Exists (x => x.soukoIndex != index && x.tokuseiLevel > 0 && (msc.CheckMember (x.soukoIndex) || msc.CheckQuick (x.soukoIndex)) && x.GetParameterManagement ().GetComponent<TokuseiDiamondTap> () != null);
 		if(tokuseiLevel > 0){
 			GameControl.tokuseiControl.tapDiamond += CalcTimes (tokuseiLevel);
 		}

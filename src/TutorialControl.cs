@@ -102,8 +102,8 @@ public class TutorialControl : MonoBehaviour {
 		if(!doneFlgs[4] && jc.maxStage <= 1){
 			menuButtons[0].SetActive(false);
 		}
+		defaultGetValue = GameControl.monsterGetControl.chanceValue;
 		if(!doneFlgs[5] && jc.maxStage <= 3){
-			defaultGetValue = GameControl.monsterGetControl.chanceValue;
 			menuButtons[1].SetActive(false);
 			GameControl.monsterGetControl.chanceValue = 0;
 		}

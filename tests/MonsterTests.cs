@@ -243,6 +243,19 @@ public class MonsterTests : Game
         Assert.Empty(Engine.Errors);
     }
 
+    [Fact]
+    public void AnAbove1000PairWhoseResultIsAParentsOwnKindMakesANewOne()
+    {
+        Boot();
+        var gc = GameControl.gouseiControl;
+        gc.soukoIndex1 = Store(1245);
+        gc.soukoIndex2 = Store(1246);   // (1245 + 1246) / 2 + 6 passes 1250: 1245 again
+        Run("call GouseiControl.ChangeResult", "call SceneControl.GouseiScene", "wait 12");
+        Assert.Equal(new[] { 0, Msc.soukoMaxNo }, Msc.soukoList.Select(s => s.soukoIndex));
+        Assert.Equal(1245, Entry(Msc.soukoMaxNo).paramManIndex);
+        Assert.Empty(Engine.Errors);
+    }
+
     static readonly string[] Reveal = { "wait 1", "call GatyaOpenAnimation.Open", "wait 3", "call GatyaOpenAnimation.TapCoin", "wait 5" };
 
     [Fact]

@@ -247,6 +247,18 @@ public class ProgressTests : Game
         Assert.Empty(Engine.Errors);
     }
 
+    [Fact]
+    public void AGameSavedOnReachingStage4BeforeItsTutorialStillCapturesAfterARestart()
+    {
+        Boot();
+        while (Stage.GetStageIndex() < 3) Run("call StageControl.NextStage", "wait 0.6");
+        Run("call StageControl.NextStage", "call SaveControl.Save");   // before the tutorial's next check
+        Restart();
+        Run("wait 2");
+        Assert.Contains("TutorialGet", Engine.LoadedScenes);
+        Assert.Equal(0.05f, GameControl.monsterGetControl.chanceValue);
+    }
+
     [Theory]
     [InlineData(1, 9)]    // the first skill level-up: skillInfoPanel
     [InlineData(2, 10)]   // the first trait level-up: tokuseiInfoPanel

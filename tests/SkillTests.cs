@@ -121,6 +121,7 @@ public class SkillTests : Game
     [InlineData(typeof(SkillCriticalRush), "skillCriticalChance", 1, 30, 0.17, 0)]  // 3 % a level + 14 %
     [InlineData(typeof(SkillTapRush), "tapRushKeisuu", 2, 30, 0.4, 0)]  // 0.2 a level
     [InlineData(typeof(SkillSwipeRush), "swipeEnabled", 1, 10, 1, 0)]
+    [InlineData(typeof(SkillSwipeRush), "swipeEnabled", 11, 11, 1, 0)]  // 0.1 s a level above 1
     [InlineData(typeof(SkillExpRush), "expRushKeisuu", 3, 30, 0.25, 0)]  // 15 % + 5 % a level above 1
     [InlineData(typeof(SkillExpUp), "allUp", 1, 30, 1.7, 1)]  // 1.4 + 0.3 a level
     [InlineData(typeof(SkillChesterUp), "Stage.chesterUp", 2, 30, 20, 0)]  // 10 % a level
@@ -514,6 +515,21 @@ public class SkillTests : Game
     }
 
     // Regressions of mended slips
+
+    [Fact]
+    public void TapDiamondsGoOnWhileAnotherHolderStaysInTheParty()
+    {
+        Boot();
+        int first = Store(typeof(TokuseiDiamondTap), 2), second = Store(typeof(TokuseiDiamondTap), 2);
+        int a = Store(typeof(TokuseiBossTime), 0), b = Store(typeof(TokuseiBossTime), 0);
+        Run("call MenuControl.PressMenuButton 3", "wait 2", $"drag {Icon(first)} PartyIcon[1]", $"drag {Icon(second)} PartyIcon[2]");
+        Run($"drag {Icon(a)} PartyIcon[1]");
+        Assert.True(Tc.tapDiamondFlg);
+        Assert.Equal(10000 - 100, Tc.tapDiamond);
+        Run($"drag {Icon(b)} PartyIcon[2]");
+        Assert.False(Tc.tapDiamondFlg);
+        Assert.Equal(10000, Tc.tapDiamond);
+    }
 
     [Fact]
     public void EvolutionChangesTheSlotsMonsterWhoseStorageNumberDiffersFromTheSlot()

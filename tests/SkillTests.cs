@@ -516,6 +516,19 @@ public class SkillTests : Game
 
     // Regressions of mended slips
 
+    [Theory]
+    [InlineData(typeof(TokuseiBackLight), "effectBackLight")]
+    [InlineData(typeof(TokuseiBloom), "effectBloom")]
+    public void ALevel0HolderLeavingThePartyKeepsAnotherHoldersEffect(Type trait, string total)
+    {
+        Boot();
+        int zero = Store(trait, 0), one = Store(trait), other = Store(typeof(TokuseiBossTime), 0);
+        Run("call MenuControl.PressMenuButton 3", "wait 2", $"drag {Icon(zero)} PartyIcon[1]", $"drag {Icon(one)} PartyIcon[2]");
+        Run($"drag {Icon(other)} PartyIcon[1]");
+        Assert.Equal(1, Total(total));
+        Assert.Empty(Engine.Errors);
+    }
+
     [Fact]
     public void TapDiamondsGoOnWhileAnotherHolderStaysInTheParty()
     {

@@ -24,7 +24,7 @@ public abstract class Game : World
     protected void Relaunch()
     {
         Assert.Empty(Engine.Errors);   // Reset forgets them
-        Engine.Reset(); Engine.EchoLogs = false; Engine.PersistentDataPath = dataPath; UnityEngine.Random.InitState(1);
+        ResetEngine();
         host = new Host(output.Add);
         host.Start();
     }

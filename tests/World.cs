@@ -12,6 +12,12 @@ public abstract class World : IDisposable
 
     protected World()
     {
+        ResetEngine();
+    }
+
+    /// <summary>The engine as a new start finds it, saving into this test's folder.</summary>
+    protected void ResetEngine()
+    {
         Engine.Reset();
         Engine.EchoLogs = false;
         Engine.PersistentDataPath = dataPath;

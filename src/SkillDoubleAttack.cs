@@ -16,7 +16,7 @@ public class SkillDoubleAttack : Skill
     {
         int useSkillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
         var damageControl = GameControl.damageControl;
-        GameControl.damageControl.Damage(damageControl.GetTapDamage(i) * CalcTimes(useSkillLevel), true, false);
+        GameControl.damageControl.Damage(damageControl.GetTapDamage(i) * (useSkillLevel == 0 ? CalcTimes(1) : CalcTimes(useSkillLevel)), true, false);
 
         return cooldown;
     }

@@ -29,7 +29,7 @@ public class SkillEnemyGet : Skill
         int useSkillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
         var monsterGetControl = GameControl.monsterGetControl;
         monsterGetControl.skillChanceFlg = true;
-        monsterGetControl.skillChanceValue = monsterGetControl.chanceValue * CalcTimes(useSkillLevel);
+        monsterGetControl.skillChanceValue = monsterGetControl.chanceValue * (useSkillLevel == 0 ? CalcTimes(1) : CalcTimes(useSkillLevel));
         return cooldown;
     }
 

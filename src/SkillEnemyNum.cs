@@ -21,7 +21,7 @@ public class SkillEnemyNum : Skill
     {
         int useSkillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
         var stageControl = GameControl.stageControl;
-        stageControl.destroyEnemyNum += CalcNum(useSkillLevel);
+        stageControl.destroyEnemyNum += useSkillLevel == 0 ? CalcNum(1) : CalcNum(useSkillLevel);
         stageControl.destroyEnemyNumText.text = UnitConversion.HanToZenNum(stageControl.destroyEnemyNum.ToString());
         return cooldown;
     }

@@ -25,7 +25,7 @@ public class SkillExpGet : Skill {
 
         int skillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
 
-        GlobalCoroutine.Go(DropExpCoroutine(skillLevel), "DropExp");
+        GlobalCoroutine.Go(DropExpCoroutine(skillLevel == 0 ? 1 : skillLevel), "DropExp");
 
         return cooldown;
     }

@@ -38,19 +38,33 @@ public class LevelUpTests : Game
         Assert.Empty(Engine.Errors);
     }
 
-    [Fact]
-    public void MenuButton0SlidesThePanelOpenWithTicketsAndClosesIt()
+    [Theory]
+    [InlineData(262.3f)]
+    [InlineData(255f)]   // 17 steps of 15 land exactly on the open height
+    public void MenuButton0SlidesThePanelOpenWithTicketsAndClosesIt(float openY)
     {
         Boot();
         var menu = GameControl.menuControl;
+        float outRange = GameControl.damageControl.GetOutRange();
         GameControl.ticketControl.SetTicket(7);
         Run("wait 4");
         Assert.False(GameControl.ticketControl.ticketAnim.GetBool("Appear"));
 
-        Run("call MenuControl.PressMenuButton 0", "wait 1");
+        float moveYto = Index.moveYto;
+        Index.moveYto = openY;
+        try
+        {
+            Run("call MenuControl.PressMenuButton 0", "wait 1");
+        }
+        finally
+        {
+            Index.moveYto = moveYto;
+        }
         Assert.True(menu.menuOpen);
         Assert.True(menu.menuArea[0].activeSelf);
-        Assert.Equal(Index.moveYto, menu.partyArea.GetComponent<UnityEngine.RectTransform>().anchoredPosition.y);
+        Assert.Equal(openY, menu.partyArea.GetComponent<UnityEngine.RectTransform>().anchoredPosition.y);
+        Assert.Equal(outRange + Index.menuHeight, GameControl.damageControl.GetOutRange());
+        Assert.False(GameControl.skillControl.skillUseEnabled);
         Assert.True(GameControl.ticketControl.ticketAnim.GetBool("Appear"));
         Assert.Contains("ticketNum: 7", Screen());
 

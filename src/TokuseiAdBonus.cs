@@ -6,16 +6,15 @@ public class TokuseiAdBonus : Tokusei{
 	public override void EnableTokusei (int index){
 		int tokuseiLevel = GameControl.memberSoukoControl.soukoList.Find (x => x.soukoIndex == index).tokuseiLevel;
 		if (tokuseiLevel > 0) {
-			// This is a flag, not a counter. If two members hold this trait, disabling one clears
-			// it for both.
+			// This is a shared flag, not a count. Disable keeps it on while another holder remains.
 			GameControl.tokuseiControl.adBonus = true;
 		}
 	}
 
 	public override void DisableTokusei (int index){
 		int tokuseiLevel = GameControl.memberSoukoControl.soukoList.Find (x => x.soukoIndex == index).tokuseiLevel;
-		// The flag is cleared whatever the level is.
-		GameControl.tokuseiControl.adBonus = false;
+		// The flag stays on while another party or quick member still holds this trait.
+		GameControl.tokuseiControl.adBonus = OtherHolderEnabled (index);
 	}
 
 	//Tooltip description

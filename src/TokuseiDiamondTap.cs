@@ -22,8 +22,7 @@ public class TokuseiDiamondTap : Tokusei{
 	public override void DisableTokusei (int index){
 		int tokuseiLevel = GameControl.memberSoukoControl.soukoList.Find (x => x.soukoIndex == index).tokuseiLevel;
 		// The flag stays on while another party or quick member still holds this trait.
-		MemberSoukoControl msc = GameControl.memberSoukoControl;
-		GameControl.tokuseiControl.tapDiamondFlg = msc.soukoList.Exists (x => x.soukoIndex != index && x.tokuseiLevel > 0 && (msc.CheckMember (x.soukoIndex) || msc.CheckQuick (x.soukoIndex)) && x.GetParameterManagement ().GetComponent<TokuseiDiamondTap> () != null);
+		GameControl.tokuseiControl.tapDiamondFlg = OtherHolderEnabled (index);
 		if(tokuseiLevel > 0){
 			GameControl.tokuseiControl.tapDiamond += CalcTimes (tokuseiLevel);
 		}

@@ -529,18 +529,21 @@ public class SkillTests : Game
         Assert.Empty(Engine.Errors);
     }
 
-    [Fact]
-    public void TapDiamondsGoOnWhileAnotherHolderStaysInTheParty()
+    [Theory]
+    [InlineData(typeof(TokuseiDiamondTap), "tapDiamondFlg")]
+    [InlineData(typeof(TokuseiAdBonus), "adBonus")]
+    [InlineData(typeof(TokuseiAdShort), "adShortFlg")]
+    public void AFlagTraitStaysOnWhileAnotherHolderStaysInTheParty(Type trait, string flag)
     {
         Boot();
-        int first = Store(typeof(TokuseiDiamondTap), 2), second = Store(typeof(TokuseiDiamondTap), 2);
-        int a = Store(typeof(TokuseiBossTime), 0), b = Store(typeof(TokuseiBossTime), 0);
-        Run("call MenuControl.PressMenuButton 3", "wait 2", $"drag {Icon(first)} PartyIcon[1]", $"drag {Icon(second)} PartyIcon[2]");
-        Run($"drag {Icon(a)} PartyIcon[1]");
-        Assert.True(Tc.tapDiamondFlg);
-        Assert.Equal(10000 - 100, Tc.tapDiamond);
+        int first = Store(trait, 2), second = Store(trait, 2);
+        int a = Store(typeof(TokuseiBossTime), 0), b = Store(typeof(TokuseiBossTime), 0), c = Store(typeof(TokuseiBossTime), 0);
+        Run("call MenuControl.PressMenuButton 3", "wait 2", $"drag {Icon(c)} PartyIcon[0]");   // the first monster, an ad-bonus holder, leaves
+        Run($"drag {Icon(first)} PartyIcon[1]", $"drag {Icon(second)} PartyIcon[2]", $"drag {Icon(a)} PartyIcon[1]");
+        Assert.Equal(1, Total(flag));
+        Assert.Equal(trait == typeof(TokuseiDiamondTap) ? 10000 - 100 : 10000, Tc.tapDiamond);
         Run($"drag {Icon(b)} PartyIcon[2]");
-        Assert.False(Tc.tapDiamondFlg);
+        Assert.Equal(0, Total(flag));
         Assert.Equal(10000, Tc.tapDiamond);
     }
 

@@ -81,9 +81,11 @@ public class ObbLoader : MonoBehaviour {
 
         if (www.error != null) {
             Debug.LogError ("WWW error : " + www.error);
+            www.Dispose ();
             yield break;
         } else {
             isInit = true;
         }
+        www.Dispose ();
     }
 }

@@ -156,7 +156,7 @@ namespace UnityEngine
     }
 
     /// <summary>Reads local files only (file:// URLs); there is no network here.</summary>
-    public class WWW
+    public class WWW : System.IDisposable
     {
         public string error { get; private set; }
         public bool isDone { get { return true; } }
@@ -168,5 +168,7 @@ namespace UnityEngine
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+
+        public void Dispose() { }
     }
 }

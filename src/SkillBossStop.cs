@@ -25,10 +25,10 @@ public class SkillBossStop : Skill
         {
             GameControl.stageControl.bossStopFlg = true;
             Destroy(GameObject.Find("SkillBossStop"));
-            GlobalCoroutine.Go(BossStopCoroutine(useSkillLevel), "SkillBossStop");
+            GlobalCoroutine.Go(BossStopCoroutine(useSkillLevel == 0 ? 1 : useSkillLevel), "SkillBossStop");
         }
         else {
-            GameControl.stageControl.bossTime += CalcSeconds(useSkillLevel);
+            GameControl.stageControl.bossTime += useSkillLevel == 0 ? CalcSeconds(1) : CalcSeconds(useSkillLevel);
         }
 
         return cooldown;

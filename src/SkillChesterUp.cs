@@ -21,7 +21,7 @@ public class SkillChesterUp : Skill
     public override int UseSkill(int i)
     {
         int useSkillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
-        GameControl.stageControl.chesterUp = CalcPer(useSkillLevel);
+        GameControl.stageControl.chesterUp = useSkillLevel == 0 ? CalcPer(1) : CalcPer(useSkillLevel);
         Destroy(GameObject.Find("SkillChester"));
         GlobalCoroutine.Go(RestoreChester(), "SkillChester");
 

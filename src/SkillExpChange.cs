@@ -31,7 +31,7 @@ public class SkillExpChange : Skill {
 
         // Succeeds with probability random; a failure wipes held experience to 0.
         if (UnityEngine.Random.value < random) {
-            expCon.SetExp(expCon.GetExp() * CalcPer(skillLevel));
+            expCon.SetExp(expCon.GetExp() * (skillLevel == 0 ? CalcPer(1) : CalcPer(skillLevel)));
         }
         else{
             expCon.SetExp(0);

@@ -29,7 +29,7 @@ public class SkillExpRush : Skill {
 
         int skillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
 
-        GameControl.skillControl.expRushKeisuu = CalcExp(skillLevel);
+        GameControl.skillControl.expRushKeisuu = skillLevel == 0 ? CalcExp(1) : CalcExp(skillLevel);
         GameControl.skillControl.expRushEnabled = true;
         // Destroys any running rush coroutine of the same name, so a new use restarts the full
         // timer.

@@ -38,15 +38,15 @@ public class SkillExpUp : Skill {
         string objName = string.Empty;
 
         if (allFlg) {
-            skillCon.allUp = CalcUp(skillLevel);
+            skillCon.allUp = skillLevel == 0 ? CalcUp(1) : CalcUp(skillLevel);
             objName = "SkillExpUp_all";
         }
         else if (chesterFlg) {
-            skillCon.chesterUp = CalcUp(skillLevel);
+            skillCon.chesterUp = skillLevel == 0 ? CalcUp(1) : CalcUp(skillLevel);
             objName = "SkillExpUp_chester";
         }
         else if (bossFlg) {
-            skillCon.bossUp = CalcUp(skillLevel);
+            skillCon.bossUp = skillLevel == 0 ? CalcUp(1) : CalcUp(skillLevel);
             objName = "SkillExpUp_boss";
         }
         // Stops any earlier coroutine for the same target, so the boosts of different targets run

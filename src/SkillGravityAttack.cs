@@ -27,7 +27,7 @@ public class SkillGravityAttack : Skill {
         int skillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
 
         // Scales the enemy's current HP, so the loss is relative, not a fixed amount.
-        GameControl.hpControl.SetHP(GameControl.hpControl.GetHP() * (1 - CalcPer(skillLevel)));
+        GameControl.hpControl.SetHP(GameControl.hpControl.GetHP() * (1 - (skillLevel == 0 ? CalcPer(1) : CalcPer(skillLevel))));
 
         return cooldown;
     }

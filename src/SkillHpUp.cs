@@ -27,7 +27,7 @@ public class SkillHpUp : Skill {
         int skillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
 
         // Raises the enemy's maximum HP, which makes the enemy tougher.
-        GameControl.hpControl.SetHPMax(GameControl.hpControl.GetHPMax() * (1 + CalcPer(skillLevel)));
+        GameControl.hpControl.SetHPMax(GameControl.hpControl.GetHPMax() * (1 + (skillLevel == 0 ? CalcPer(1) : CalcPer(skillLevel))));
 
         return cooldown;
     }

@@ -33,7 +33,7 @@ public class SkillJisaAttack : Skill {
 
         int skillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
 
-        GlobalCoroutine.Go(DelayAttack(i, skillLevel), "SkillJisaAttack" + i);
+        GlobalCoroutine.Go(DelayAttack(i, skillLevel == 0 ? 1 : skillLevel), "SkillJisaAttack" + i);
         
         return cooldown;
     }

@@ -29,7 +29,7 @@ public class SkillKoteiAttack : Skill {
         int skillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
 
         DamageControl damageCon = GameControl.damageControl;
-        GameControl.damageControl.Damage(CalcDamage(skillLevel), true);
+        GameControl.damageControl.Damage(skillLevel == 0 ? CalcDamage(1) : CalcDamage(skillLevel), true);
 
         return cooldown;
     }

@@ -32,12 +32,12 @@ public class SkillLevelUp : Skill {
             // Same 6-slot walk as the reset skill; empty slots are skipped.
             for (int j = 0; j < 6; j++) {
                 if (msc.soukoList.Exists(x => x.soukoIndex == msc.membersIndex[j])) {
-                    msc.soukoList.Find(x => x.soukoIndex == msc.membersIndex[j]).baseLevel += CalcUp(skillLevel);
+                    msc.soukoList.Find(x => x.soukoIndex == msc.membersIndex[j]).baseLevel += skillLevel == 0 ? CalcUp(1) : CalcUp(skillLevel);
                 }
             }
         }
         else {
-            msc.soukoList.Find(x => x.soukoIndex == msc.membersIndex[i]).baseLevel += CalcUp(skillLevel);
+            msc.soukoList.Find(x => x.soukoIndex == msc.membersIndex[i]).baseLevel += skillLevel == 0 ? CalcUp(1) : CalcUp(skillLevel);
         }
 
         msc.SetMemberInfo();

@@ -30,7 +30,7 @@ public class SkillRandomAttack : Skill {
 
         DamageControl damageCon = GameControl.damageControl;
         // Uses the tap damage of the same slot as the skill.
-        GameControl.damageControl.Damage(damageCon.GetTapDamage(i) * CalcTimes(skillLevel), true);
+        GameControl.damageControl.Damage(damageCon.GetTapDamage(i) * CalcTimes(skillLevel == 0 ? 1 : skillLevel), true);
 
         return cooldown;
     }

@@ -34,25 +34,25 @@ public class SkillReduceCooldown : Skill {
 
         if (all) {
             for (int j = 0; j < 6; j++)
-                skillCon.skillUsableTime[j] = skillCon.skillUsableTime[j] - TimeSpan.FromSeconds(CalcSeconds(skillLevel));
+                skillCon.skillUsableTime[j] = skillCon.skillUsableTime[j] - TimeSpan.FromSeconds(skillLevel == 0 ? CalcSeconds(1) : CalcSeconds(skillLevel));
         }
         else if (right) {
             // The rightmost slot (5) and the leftmost slot (0) have no neighbour, so nothing is
             // reduced.
             if (i != 5) {
-                skillCon.skillUsableTime[i + 1] = skillCon.skillUsableTime[i + 1] - TimeSpan.FromSeconds(CalcSeconds(skillLevel));
+                skillCon.skillUsableTime[i + 1] = skillCon.skillUsableTime[i + 1] - TimeSpan.FromSeconds(skillLevel == 0 ? CalcSeconds(1) : CalcSeconds(skillLevel));
             }
         }
         else if (left) {
             if (i != 0)
-                skillCon.skillUsableTime[i - 1] = skillCon.skillUsableTime[i - 1] - TimeSpan.FromSeconds(CalcSeconds(skillLevel));
+                skillCon.skillUsableTime[i - 1] = skillCon.skillUsableTime[i - 1] - TimeSpan.FromSeconds(skillLevel == 0 ? CalcSeconds(1) : CalcSeconds(skillLevel));
         }
 
         if (all) {
             // Level 2 in all mode gives 15 * 6 = 90, the total time saved.
-            return (int)CalcSeconds(skillLevel) * 6;
+            return (int)(skillLevel == 0 ? CalcSeconds(1) : CalcSeconds(skillLevel)) * 6;
         }
-        return (int)CalcSeconds(skillLevel);
+        return (int)(skillLevel == 0 ? CalcSeconds(1) : CalcSeconds(skillLevel));
     }
 
     public override string GetSkillDescription(int index) {

@@ -25,7 +25,7 @@ public class SkillTapRush : Skill {
     public override int UseSkill(int i) {
         int skillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
 
-        GameControl.skillControl.tapRushKeisuu = CalcTimes(skillLevel);
+        GameControl.skillControl.tapRushKeisuu = skillLevel == 0 ? CalcTimes(1) : CalcTimes(skillLevel);
         GameControl.skillControl.tapRushEnabled = true;
         // Any running rush is cancelled first, so the new factor and a fresh 30 s apply.
         GameObject.Destroy(GameObject.Find("SkillTapRush"));

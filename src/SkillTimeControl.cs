@@ -22,7 +22,7 @@ public class SkillTimeControl : Skill {
 	public override int UseSkill(int i){
 		//------get SkillLevel & Set TimeScale-----------
 		int skillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
-		Time.timeScale = CalcScale (skillLevel);
+		Time.timeScale = skillLevel == 0? CalcScale(1) : CalcScale (skillLevel);
 		// Removes the host of an earlier RestoreTime, so reusing the skill restarts the full timer
 		// and an older timer cannot reset the speed early.
 		GameObject.Destroy (GameObject.Find ("SkillTimeControl")); //restart coroutine

@@ -21,14 +21,16 @@ public class SkillBossStop : Skill
     public override int UseSkill(int i)
     {
         int useSkillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
+        // Level 0 acts as level 1, as the description shows.
+        if (useSkillLevel == 0) useSkillLevel = 1;
         if (stopFlg)
         {
             GameControl.stageControl.bossStopFlg = true;
             Destroy(GameObject.Find("SkillBossStop"));
-            GlobalCoroutine.Go(BossStopCoroutine(useSkillLevel == 0 ? 1 : useSkillLevel), "SkillBossStop");
+            GlobalCoroutine.Go(BossStopCoroutine(useSkillLevel), "SkillBossStop");
         }
         else {
-            GameControl.stageControl.bossTime += useSkillLevel == 0 ? CalcSeconds(1) : CalcSeconds(useSkillLevel);
+            GameControl.stageControl.bossTime += CalcSeconds(useSkillLevel);
         }
 
         return cooldown;

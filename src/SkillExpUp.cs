@@ -33,20 +33,22 @@ public class SkillExpUp : Skill {
 
     public override int UseSkill(int i) {
         int skillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
+        // Level 0 acts as level 1, as the description shows.
+        if (skillLevel == 0) skillLevel = 1;
         SkillControl skillCon = GameControl.skillControl;
 
         string objName = string.Empty;
 
         if (allFlg) {
-            skillCon.allUp = skillLevel == 0 ? CalcUp(1) : CalcUp(skillLevel);
+            skillCon.allUp = CalcUp(skillLevel);
             objName = "SkillExpUp_all";
         }
         else if (chesterFlg) {
-            skillCon.chesterUp = skillLevel == 0 ? CalcUp(1) : CalcUp(skillLevel);
+            skillCon.chesterUp = CalcUp(skillLevel);
             objName = "SkillExpUp_chester";
         }
         else if (bossFlg) {
-            skillCon.bossUp = skillLevel == 0 ? CalcUp(1) : CalcUp(skillLevel);
+            skillCon.bossUp = CalcUp(skillLevel);
             objName = "SkillExpUp_boss";
         }
         // Stops any earlier coroutine for the same target, so the boosts of different targets run

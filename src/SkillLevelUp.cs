@@ -25,6 +25,8 @@ public class SkillLevelUp : Skill {
 
     public override int UseSkill(int i) {
         int skillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
+        // Level 0 acts as level 1, as the description shows.
+        if (skillLevel == 0) skillLevel = 1;
 
         MemberSoukoControl msc = GameControl.memberSoukoControl;
 
@@ -32,12 +34,12 @@ public class SkillLevelUp : Skill {
             // Same 6-slot walk as the reset skill; empty slots are skipped.
             for (int j = 0; j < 6; j++) {
                 if (msc.soukoList.Exists(x => x.soukoIndex == msc.membersIndex[j])) {
-                    msc.soukoList.Find(x => x.soukoIndex == msc.membersIndex[j]).baseLevel += skillLevel == 0 ? CalcUp(1) : CalcUp(skillLevel);
+                    msc.soukoList.Find(x => x.soukoIndex == msc.membersIndex[j]).baseLevel += CalcUp(skillLevel);
                 }
             }
         }
         else {
-            msc.soukoList.Find(x => x.soukoIndex == msc.membersIndex[i]).baseLevel += skillLevel == 0 ? CalcUp(1) : CalcUp(skillLevel);
+            msc.soukoList.Find(x => x.soukoIndex == msc.membersIndex[i]).baseLevel += CalcUp(skillLevel);
         }
 
         msc.SetMemberInfo();

@@ -29,30 +29,32 @@ public class SkillReduceCooldown : Skill {
 
     public override int UseSkill(int i) {
         int skillLevel = GameControl.memberSoukoControl.soukoList.Find(x => x.soukoIndex == GameControl.memberSoukoControl.membersIndex[i]).skillLevel;
+        // Level 0 acts as level 1, as the description shows.
+        if (skillLevel == 0) skillLevel = 1;
 
         SkillControl skillCon = GameControl.skillControl;
 
         if (all) {
             for (int j = 0; j < 6; j++)
-                skillCon.skillUsableTime[j] = skillCon.skillUsableTime[j] - TimeSpan.FromSeconds(skillLevel == 0 ? CalcSeconds(1) : CalcSeconds(skillLevel));
+                skillCon.skillUsableTime[j] = skillCon.skillUsableTime[j] - TimeSpan.FromSeconds(CalcSeconds(skillLevel));
         }
         else if (right) {
             // The rightmost slot (5) and the leftmost slot (0) have no neighbour, so nothing is
             // reduced.
             if (i != 5) {
-                skillCon.skillUsableTime[i + 1] = skillCon.skillUsableTime[i + 1] - TimeSpan.FromSeconds(skillLevel == 0 ? CalcSeconds(1) : CalcSeconds(skillLevel));
+                skillCon.skillUsableTime[i + 1] = skillCon.skillUsableTime[i + 1] - TimeSpan.FromSeconds(CalcSeconds(skillLevel));
             }
         }
         else if (left) {
             if (i != 0)
-                skillCon.skillUsableTime[i - 1] = skillCon.skillUsableTime[i - 1] - TimeSpan.FromSeconds(skillLevel == 0 ? CalcSeconds(1) : CalcSeconds(skillLevel));
+                skillCon.skillUsableTime[i - 1] = skillCon.skillUsableTime[i - 1] - TimeSpan.FromSeconds(CalcSeconds(skillLevel));
         }
 
         if (all) {
             // Level 2 in all mode gives 15 * 6 = 90, the total time saved.
-            return (int)(skillLevel == 0 ? CalcSeconds(1) : CalcSeconds(skillLevel)) * 6;
+            return (int)CalcSeconds(skillLevel) * 6;
         }
-        return (int)(skillLevel == 0 ? CalcSeconds(1) : CalcSeconds(skillLevel));
+        return (int)CalcSeconds(skillLevel);
     }
 
     public override string GetSkillDescription(int index) {
